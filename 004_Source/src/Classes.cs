@@ -1,0 +1,227 @@
+namespace pelvaVia
+{
+    using System;
+    using System.Collections.Generic;
+
+    // ##########################################################################
+    internal sealed class ColourRgb
+    {
+        public int Red;
+        public int Green;
+        public int Blue;
+    }
+
+    // ##########################################################################
+    internal sealed class OnOffState
+    {
+        public bool Enabled;
+        public int Retries;
+    }
+
+    // ##########################################################################
+    internal delegate void ReadingEventHandler(ReadingEventArgs args);
+
+    // ##########################################################################
+    internal sealed class StateEventArgs : EventArgs
+    {
+        public string Name;
+        public bool IsOn;
+        public int Level;
+        public double Temperature;
+        public bool IsReachable;
+    }
+
+    // ##########################################################################
+    internal sealed class ReadingEventArgs : EventArgs
+    {
+        public string SensorId;
+        public bool IsPresent;
+        public double Value;
+        public string Unit;
+    }
+
+    // ##########################################################################
+    internal delegate void StateEventHandler(StateEventArgs args);
+
+    // ##########################################################################
+    internal sealed class StateSubscription
+    {
+        public StateEventHandler Handler;
+        public string Key;
+        public string Label;
+        public string Value;
+        public string Note;
+    }
+
+    // ##########################################################################
+    // ##########################################################################
+    internal enum HueEventKind
+    {
+        LightOn, LightOff, LightBrightness, LightColour, LightTemp, GroupOn, GroupOff, GroupBrightness, GroupColour,
+        GroupTemp, SceneSet, SensorEnabled, SensorDisabled, MotionDetected, LightLevel, Temperature, DevicePower,
+        Contact, NoContact
+    }
+
+    // ##########################################################################
+    internal enum LicenceStatus
+    {
+        Valid, LicenceInvalid, BadApiKey, InvalidProduct, LicenceExpired, LicenceRevoked, NoContact
+    }
+
+    // ##########################################################################
+    internal sealed class ActiveFlag
+    {
+        public bool IsActive;
+    }
+
+    // ##########################################################################
+    internal sealed class HandlerHolder
+    {
+        public CodeEventHandler Handler;
+    }
+
+    // ##########################################################################
+    internal interface IDeviceControl
+    {
+        void SwitchOn();
+        void SwitchOff();
+        void SetBrightness(ushort level);
+        void SetColourTemp(ushort temperature);
+        void SetColour(ushort red, ushort green, ushort blue);
+        void SetHueSaturation(ushort hue, ushort saturation);
+    }
+
+    // ##########################################################################
+    internal sealed class Link
+    {
+        internal string Id;
+        internal string Title;
+        internal string Url;
+    }
+
+    // ##########################################################################
+    internal sealed class SceneEventArgs : EventArgs
+    {
+        public string Id;
+        public bool IsActive;
+        public double ColourX;
+        public double ColourY;
+        public double Brightness;
+        public double Temperature;
+    }
+
+    // ##########################################################################
+    internal delegate void SceneEventHandler(SceneEventArgs args);
+
+    // ##########################################################################
+    internal sealed class CodeEventArgs : EventArgs
+    {
+        public string Code;
+        public int Value;
+    }
+
+    // ##########################################################################
+    internal sealed class IdMaps
+    {
+        internal static Dictionary<string, int> IdsByName;
+        internal static Dictionary<string, int> IdsByAlias;
+    }
+
+    // ##########################################################################
+    internal sealed class PollState
+    {
+        public int Attempts;
+        public bool IsConnected;
+    }
+
+    // ##########################################################################
+    internal sealed class IntPair
+    {
+        public int Width;
+        public int Height;
+    }
+
+    // ##########################################################################
+    internal delegate void SceneEventCallback(object sender, SceneEventArgs args);
+
+    // ##########################################################################
+    internal enum HueCommand
+    {
+        LightState, LightBrightness, LightColour, LightColourTempK, GroupBrightness, GroupColour, GroupColourTempK,
+        GroupScene, GroupState, SwitchLight, SwitchGroup, SwitchSensor, SensorState, RefreshScene, RecallScene,
+        RecallSmartScene, BatteryState
+    }
+
+    // ##########################################################################
+    internal sealed class LightInfo
+    {
+        internal string Id;
+        internal string Name;
+        internal string Type;
+        internal string Group;
+        internal string Model;
+        internal string Manufacturer;
+        internal string Version;
+    }
+
+    // ##########################################################################
+    internal sealed class NamedItem
+    {
+        internal string Id;
+        internal string Name;
+        internal string Kind;
+        internal string Value;
+    }
+
+    // ##########################################################################
+    internal sealed class SceneHolder
+    {
+        public SceneEventHandler Handler;
+    }
+
+    // ##########################################################################
+    internal sealed class FourChannelValue
+    {
+        public int Red;
+        public int Green;
+        public int Blue;
+        public int White;
+    }
+
+    // ##########################################################################
+    internal sealed class ReadingHandlerHolder
+    {
+        public ReadingEventHandler Handler;
+    }
+
+    // ##########################################################################
+    internal interface IBridgeListener
+    {
+        void HandleRefresh();
+        void HandleReset();
+    }
+
+    // ##########################################################################
+    internal delegate void StateEventDispatch(object sender, StateEventArgs args);
+
+    // ##########################################################################
+    internal sealed class Record
+    {
+        internal string Id;
+        internal string Name;
+        internal string Value;
+    }
+
+    // ##########################################################################
+    internal sealed class RetryState
+    {
+        public bool IsEnabled;
+        public int Retries;
+    }
+
+    // ##########################################################################
+    internal delegate void CodeEventHandler(CodeEventArgs args);
+
+    // ##########################################################################
+    internal delegate void ReadingEventCallback(object sender, ReadingEventArgs args);
+}

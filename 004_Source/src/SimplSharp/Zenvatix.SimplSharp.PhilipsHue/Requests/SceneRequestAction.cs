@@ -1,0 +1,9 @@
+namespace Zenvatix.SimplSharp.PhilipsHue.Api.Requests
+{
+	public enum SceneRequestAction
+	{
+		active,
+        dynamic_palette,
+        @static
+	}
+}

@@ -1,0 +1,8 @@
+namespace Zenvatix.SimplSharp.PhilipsHue.Api.Requests
+{
+	public enum SmartSceneRequestAction
+	{
+		activate,
+        deactivate
+    }
+}
