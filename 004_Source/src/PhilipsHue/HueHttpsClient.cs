@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Converters;
 using Zenvatix.SimplSharp.PhilipsHue.Api.Requests;
 using Zenvatix.SimplSharp.PhilipsHue.Api.Responses;
 using Zenvatix.SimplSharp.PhilipsHue.Api.Responses.Responses;
@@ -26,6 +27,19 @@ namespace pelvaVia
 		#endregion
 
 		#region METHODS
+		public HueHttpsClient()
+		{
+			this.client = new HttpsClient();
+			this.client.HostVerification = false;
+			this.client.PeerVerification = false;
+			this.client.TimeoutEnabled = false;
+			this.client.Timeout = 30;
+			this.client.UserAgent = "ZenvatixMSM/1.0";
+			this.serializerSettings = new JsonSerializerSettings();
+			this.serializerSettings.NullValueHandling = NullValueHandling.Ignore;
+			this.serializerSettings.Converters.Add(new StringEnumConverter());
+		}
+
 		private string BuildUrl(string resource)
 		{
 			if (String.IsNullOrEmpty(resource))
@@ -919,7 +933,7 @@ namespace pelvaVia
 
 		public bool RecallScene(string resourceId, int duration, bool active)
 		{
-			SceneRequestAction action = active ? SceneRequestAction.activate : SceneRequestAction.deactivate;
+			SceneRequestAction action = active ? SceneRequestAction.dynamic_palette : SceneRequestAction.active;
 			object obj;
 			if (duration > 0)
 			{
