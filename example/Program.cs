@@ -12,28 +12,7 @@ using UserModule_PHILIPS_HUE_GROUP__ZENVATIX__V4_02;
 
 SimplProgram program = new SimplProgram();
 program.OutputChanged += (instance, signal, value) => Console.WriteLine("{0} {1} = {2}", instance, signal, value);
-Dictionary<string, string> debug = new Dictionary<string, string>();
-if (args.Contains("--debug"))
-{
-	debug["DEBUG"] = "1";
-}
-program.Start(typeof(UserModuleClass_PHILIPS_HUE_BRIDGE__ZENVATIX__V4_02), "bridge", new Dictionary<string, string> { ["BRIDGEADDRESS"] = args[0], ["OFFLINEKEY"] = args[1] }, debug);
-foreach (string module in args.Skip(2).Where(a => a.Contains('=')))
-{
-	string name = module.Substring(0, module.IndexOf('='));
-	string kind = module.Substring(name.Length + 1, module.IndexOf(':') - name.Length - 1);
-	string hueName = module.Substring(module.IndexOf(':') + 1);
-	if (kind == "group")
-	{
-		program.Start(typeof(UserModuleClass_PHILIPS_HUE_GROUP__ZENVATIX__V4_02), name, new Dictionary<string, string> { ["GROUPNAME"] = hueName });
-	}
-	else
-	{
-		string type = Array.IndexOf(new[] { "light", "groupedlight", "sensor" }, kind).ToString();
-		program.Start(typeof(UserModuleClass_PHILIPS_HUE_DEVICE__ZENVATIX__V4_02), name, new Dictionary<string, string> { ["DEVICENAME"] = hueName, ["DEVICETYPE"] = type });
-	}
-	program.Join("bridge", "BRIDGEID$", name, "BRIDGEID$");
-}
+ExampleProgram.Place(program, args[0], args[1], args.Contains("--debug"), args.Skip(2).Where(a => a.Contains('=')));
 string line;
 while ((line = Console.ReadLine()) != null)
 {
@@ -46,5 +25,35 @@ while ((line = Console.ReadLine()) != null)
 	{
 		Console.WriteLine("> {0}", line.Trim());
 		program.Set(words[0], words[1], words[2]);
+	}
+}
+
+/// <summary>Places the modules as the SIMPL program does: the bridge, then each device and group joined to its BRIDGEID$.</summary>
+public static class ExampleProgram
+{
+	public static void Place(SimplProgram program, string address, string key, bool debug, IEnumerable<string> modules)
+	{
+		Dictionary<string, string> startInputs = new Dictionary<string, string>();
+		if (debug)
+		{
+			startInputs["DEBUG"] = "1";
+		}
+		program.Start(typeof(UserModuleClass_PHILIPS_HUE_BRIDGE__ZENVATIX__V4_02), "bridge", new Dictionary<string, string> { ["BRIDGEADDRESS"] = address, ["OFFLINEKEY"] = key }, startInputs);
+		foreach (string module in modules)
+		{
+			string name = module.Substring(0, module.IndexOf('='));
+			string kind = module.Substring(name.Length + 1, module.IndexOf(':') - name.Length - 1);
+			string hueName = module.Substring(module.IndexOf(':') + 1);
+			if (kind == "group")
+			{
+				program.Start(typeof(UserModuleClass_PHILIPS_HUE_GROUP__ZENVATIX__V4_02), name, new Dictionary<string, string> { ["GROUPNAME"] = hueName });
+			}
+			else
+			{
+				string type = Array.IndexOf(new[] { "light", "groupedlight", "sensor" }, kind).ToString();
+				program.Start(typeof(UserModuleClass_PHILIPS_HUE_DEVICE__ZENVATIX__V4_02), name, new Dictionary<string, string> { ["DEVICENAME"] = hueName, ["DEVICETYPE"] = type });
+			}
+			program.Join("bridge", "BRIDGEID$", name, "BRIDGEID$");
+		}
 	}
 }

@@ -71,13 +71,12 @@ namespace HueBridge
 			return this.app.StopAsync();
 		}
 
-		/// <summary>A copy of a resource as it is now, or null.</summary>
+		/// <summary>A resource as it is now, or null; changing it changes the bridge without an event, as a missed event would.</summary>
 		public JObject Resource(string type, string id)
 		{
 			lock (this.gate)
 			{
-				JObject found = this.Find(type, id);
-				return found == null ? null : (JObject)found.DeepClone();
+				return this.Find(type, id);
 			}
 		}
 
