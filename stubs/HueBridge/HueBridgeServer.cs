@@ -16,6 +16,7 @@ using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json.Linq;
 
@@ -66,9 +67,10 @@ namespace HueBridge
 			return bridge;
 		}
 
-		public Task StopAsync()
+		/// <summary>Runs until the process is told to stop (Ctrl+C, SIGTERM).</summary>
+		public Task WaitForShutdownAsync()
 		{
-			return this.app.StopAsync();
+			return this.app.WaitForShutdownAsync();
 		}
 
 		/// <summary>A resource as it is now, or null; changing it changes the bridge without an event, as a missed event would.</summary>
