@@ -111,7 +111,7 @@ namespace pelvaVia
             }
             else if (_max == _r)
             {
-                _h = 60 * (((_g - _b) / (_max - _min)) % 6);
+                _h = 60 * ((((_g - _b) / (_max - _min)) + 6) % 6);
             }
             else if (_max == _g)
             {
@@ -132,7 +132,7 @@ namespace pelvaVia
         {//Hue in degrees, saturation and value between 0 - 1
 
             var _c = _v * _s;
-            var _x = _c * (1 - Math.Abs((Math.IEEERemainder((_h / 60), 2)) - 1));
+            var _x = _c * (1 - Math.Abs(((_h / 60) % 2) - 1));
             var _m = _v - _c;
 
             double _r;
