@@ -118,6 +118,10 @@ namespace pelvaVia
                                 {
                                     entry.SetDeviceType(HueEventKind.MotionDetected);
                                 }
+                                else
+                                {
+                                    entry = null;
+                                }
                             }
                             else
                             {
