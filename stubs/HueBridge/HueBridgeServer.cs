@@ -8,6 +8,7 @@ using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using System.Threading;
 using System.Threading.Channels;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
@@ -35,6 +36,9 @@ namespace HueBridge
 		public bool LinkPressed;
 
 		public int Port { get; private set; }
+
+		/// <summary>How many event stream requests are waiting for an event.</summary>
+		public int Listeners;
 
 		/// <summary>Each request answered: method, path, body and code.</summary>
 		public Action<string> Log = Console.WriteLine;
@@ -187,6 +191,7 @@ namespace HueBridge
 			}
 			else if (context.Request.Method == "GET" && string.Join("/", path) == "eventstream/clip/v2")
 			{
+				Interlocked.Increment(ref this.Listeners);
 				try
 				{
 					answer = await this.events.Reader.ReadAsync(context.RequestAborted);
@@ -194,6 +199,10 @@ namespace HueBridge
 				catch (OperationCanceledException)
 				{
 					return;
+				}
+				finally
+				{
+					Interlocked.Decrement(ref this.Listeners);
 				}
 			}
 			else if (path.Length >= 4 && path.Length <= 5 && path[0] == "clip" && path[1] == "v2" && path[2] == "resource")

@@ -119,6 +119,10 @@ namespace pelvaVia
 			{
 				BridgeRegistry.RegisterBridge(address, this);
 			}
+			if (this.listener != null)
+			{
+				this.listener.Dispose();
+			}
 			this.listener = new EventstreamListener(address, userName);
 			this.listener.Controller = this;
 			CrestronInvoke.BeginInvoke(new CrestronSharpHelperDelegate(this.listener.Listen), null);
