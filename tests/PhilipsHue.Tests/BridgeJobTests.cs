@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Crestron.SimplSharp;
 using pelvaVia;
 using Xunit;
@@ -25,6 +26,14 @@ namespace PhilipsHue.Tests
 			Assert.Equal("1", rig.Get("desk", "ISREGISTERED"));
 			Assert.Single(rig.Requests, r => r.StartsWith("POST /api"));
 			Assert.NotNull(CachedKey(rig.Address));
+
+			// INITIALISE again: the earlier event stream is closed, one listens.
+			rig.Set("bridge", "INITIALISE", "0");
+			rig.Set("bridge", "INITIALISE", "1");
+			rig.Put("light", "light-desk-lamp", "{\"on\":{\"on\":true}}");
+			rig.WaitFor("desk", "ISON", "1");
+			Thread.Sleep(500);
+			Assert.Equal(1, rig.Bridge.Listeners);
 
 			// A second program at the same address takes the app key from hue.cache.
 			Rig again = new Rig { Bridge = rig.Bridge, Address = rig.Address };

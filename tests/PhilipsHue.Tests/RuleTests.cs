@@ -18,6 +18,7 @@ namespace PhilipsHue.Tests
 		[InlineData("grouped_light", "\"dimming\":{\"brightness\":20.0}", "GroupBrightness", "20")]
 		[InlineData("motion", "\"motion\":{\"motion\":true}", "MotionDetected", "")]
 		[InlineData("motion", "\"enabled\":false", "SensorDisabled", "")]
+		[InlineData("motion", "\"motion\":{\"motion\":false}", null, null)]
 		[InlineData("light_level", "\"light\":{\"light_level\":300}", "LightLevel", "300")]
 		[InlineData("temperature", "\"temperature\":{\"temperature\":18.5}", "Temperature", "18.5")]
 		[InlineData("scene", "\"status\":{\"active\":\"dynamic_palette\"}", "SceneSet", "")]
@@ -116,6 +117,8 @@ namespace PhilipsHue.Tests
 			Assert.Equal(1.0, white[2], 2);
 			double[] green = ColourConverter.XyToHsv(0.3, 0.6, 1);
 			Assert.InRange(green[0], 90, 150);
+			Assert.Equal(new double[] { 0.5, 1, 0 }, ColourConverter.HsvToRgb(90, 1, 1));
+			Assert.Equal(330, ColourConverter.RgbToHsv(1, 0, 0.5)[0], 6);
 		}
 
 		[Fact]
