@@ -11,7 +11,8 @@ namespace PhilipsHue.Tests
 	{
 		private static string CachedKey(string address)
 		{
-			string line = File.ReadAllLines(Path.Combine(InitialParametersClass.ProgramDirectory, "hue.cache")).FirstOrDefault(l => l.StartsWith(address + "="));
+			string file = Path.Combine(InitialParametersClass.ProgramDirectory, "hue.cache");
+			string line = File.Exists(file) ? File.ReadAllLines(file).FirstOrDefault(l => l.StartsWith(address + "=")) : null;
 			return line == null ? null : line.Substring(address.Length + 1);
 		}
 
