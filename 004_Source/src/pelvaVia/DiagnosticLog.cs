@@ -9,24 +9,6 @@ namespace pelvaVia
 	/// </summary>
 	internal static class DiagnosticLog
 	{
-		public static void f(string source, string method, string format, params object[] args)
-		{
-			Write(0, source, method, format, args);
-		}
-
-		public static void f(bool enabled, string source, string method, string format, params object[] args)
-		{
-			if (enabled)
-			{
-				Write(0, source, method, format, args);
-			}
-		}
-
-		public static void R(string source, string method, string format, params object[] args)
-		{
-			Write(0, source, method, format, args);
-		}
-
 		public static void Info(string source, string method, string format, params object[] args)
 		{
 			Write(0, source, method, format, args);

@@ -69,7 +69,7 @@ namespace pelvaVia
         }
         catch (Exception ex)
         {
-          DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", "Listen", "Error whilst listening to event stream: " + ex.Message);
+          DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", "Listen", "Error whilst listening to event stream: " + ex.Message);
         }
       }
     }
@@ -101,20 +101,20 @@ namespace pelvaVia
       {
         var request = this.CreateRequest();
         var response = this.http.Dispatch(request);
-        DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sending... " + request.Url);
+        DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sending... " + request.Url);
         if (response.Code == 200)
         {
           return EventStreamParser.ParseEventStream(response.ContentString, this.Controller.debugEnabled);
         }
         else
         {
-          DiagnosticLog.f("PhilipsHue/EventstreamListener", method, "Get Next Event Response Code: {0}", response.Code);
+          DiagnosticLog.Error("PhilipsHue/EventstreamListener", method, "Get Next Event Response Code: {0}", response.Code);
           return null;
         }
       }
       catch (Exception ex)
       {
-        DiagnosticLog.f("PhilipsHue/EventstreamListener", method, "Get Next Event failed - {0}", ex.Message);
+        DiagnosticLog.Error("PhilipsHue/EventstreamListener", method, "Get Next Event failed - {0}", ex.Message);
         return null;
       }
     }
@@ -128,7 +128,7 @@ namespace pelvaVia
       string method = "ProcessEvents";
       try
       {
-        DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Process Events - {0} events", events.Count);
+        DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Process Events - {0} events", events.Count);
         foreach (BridgeDeviceInfo e in events)
         {
           if (e == null)
@@ -139,101 +139,101 @@ namespace pelvaVia
           switch (type)
           {
             case HueEventKind.LightOn:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} turned on at {1}", e.GetDeviceName(), e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} turned on at {1}", e.GetDeviceName(), e.GetDeviceId());
               this.Controller.RaiseLightSwitched(e.GetDeviceName(), true);
               break;
 
             case HueEventKind.LightOff:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} turned off at {1}", e.GetDeviceName(), e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} turned off at {1}", e.GetDeviceName(), e.GetDeviceId());
               this.Controller.RaiseLightSwitched(e.GetDeviceName(), false);
               break;
 
             case HueEventKind.LightBrightness:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} brightness set to {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} brightness set to {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
               this.Controller.RaiseLightBrightnessChanged(e.GetDeviceName(), e.GetColourXy()[0]);
               break;
 
             case HueEventKind.LightColour:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} colour set to temperature:{1}, x:{2}, y:{3} at {4}", e.GetDeviceName(), e.GetColourXy()[0], e.GetColourXy()[1], e.GetColourXy()[2], e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} colour set to temperature:{1}, x:{2}, y:{3} at {4}", e.GetDeviceName(), e.GetColourXy()[0], e.GetColourXy()[1], e.GetColourXy()[2], e.GetDeviceId());
               this.Controller.RaiseLightColourChanged(e.GetDeviceName(), e.GetColourXy()[0], e.GetColourXy()[1], e.GetColourXy()[2]);
               break;
 
             case HueEventKind.LightTemp:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} colour temperature set to {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} colour temperature set to {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
               this.Controller.RaiseLightTemperatureChanged(e.GetDeviceName(), e.GetColourXy()[0]);
               break;
 
             case HueEventKind.GroupOn:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Group {0} turned on at {1}", e.GetDeviceName(), e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Group {0} turned on at {1}", e.GetDeviceName(), e.GetDeviceId());
               this.Controller.RaiseGroupSwitched(e.GetDeviceName(), true);
               break;
 
             case HueEventKind.GroupOff:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Group {0} turned off at {1}", e.GetDeviceName(), e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Group {0} turned off at {1}", e.GetDeviceName(), e.GetDeviceId());
               this.Controller.RaiseGroupSwitched(e.GetDeviceName(), false);
               break;
 
             case HueEventKind.GroupBrightness:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Group {0} brightness set to {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Group {0} brightness set to {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
               this.Controller.RaiseGroupBrightnessChanged(e.GetDeviceName(), e.GetColourXy()[0]);
               break;
 
             case HueEventKind.SensorEnabled:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} enabled at {1}", e.GetDeviceName(), e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} enabled at {1}", e.GetDeviceName(), e.GetDeviceId());
               this.Controller.RaiseSensorEnabledChanged(e.GetDeviceName(), true);
               break;
 
             case HueEventKind.SensorDisabled:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} disabled at {1}", e.GetDeviceName(), e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} disabled at {1}", e.GetDeviceName(), e.GetDeviceId());
               this.Controller.RaiseSensorEnabledChanged(e.GetDeviceName(), false);
               break;
 
             case HueEventKind.MotionDetected:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} detected motion at {1}", e.GetDeviceName(), e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} detected motion at {1}", e.GetDeviceName(), e.GetDeviceId());
               this.Controller.RaiseMotionDetected(e.GetDeviceName());
               break;
 
             case HueEventKind.LightLevel:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} triggered by a light level of {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} triggered by a light level of {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
               this.Controller.RaiseLightLevelChanged(e.GetDeviceName(), (Int32)e.GetColourXy()[0]);
               break;
 
             case HueEventKind.Temperature:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor Rid {0} reported a temperature of {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor Rid {0} reported a temperature of {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
               this.Controller.RaiseSensorTemperatureUpdated(e.GetDeviceName(), e.GetColourXy()[0]);
               break;
 
             case HueEventKind.SceneSet:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Scene {0} set at {1}", e.GetDeviceName(), e.GetDeviceId());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Scene {0} set at {1}", e.GetDeviceName(), e.GetDeviceId());
               this.Controller.RaiseGroupSceneChanged(e.GetDeviceName());
               break;
 
             case HueEventKind.DevicePower:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Battery level of {0} for device {1}", e.GetColourXy()[0], e.GetDeviceName());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Battery level of {0} for device {1}", e.GetColourXy()[0], e.GetDeviceName());
               this.Controller.RaiseBatteryLevelUpdated(e.GetDeviceName(), (Int32)e.GetColourXy()[0]);
               break;
 
             case HueEventKind.Contact:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Contact for device {0}", e.GetDeviceName());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Contact for device {0}", e.GetDeviceName());
               this.Controller.RaiseContactUpdated(e.GetDeviceName(), true);
               break;
 
             case HueEventKind.NoContact:
-              DiagnosticLog.f(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "No Contact for device {0}", e.GetDeviceName());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "No Contact for device {0}", e.GetDeviceName());
               this.Controller.RaiseContactUpdated(e.GetDeviceName(), false);
               break;
 
             case HueEventKind.GroupColour:
             case HueEventKind.GroupTemp:
             default:
-              DiagnosticLog.f("PhilipsHue/EventstreamListener", method, "Process Events failed - Event type [{0}] not provided for.", e.GetDeviceType());
+              DiagnosticLog.Error("PhilipsHue/EventstreamListener", method, "Process Events failed - Event type [{0}] not provided for.", e.GetDeviceType());
               break;
           }
         }
       }
       catch (Exception ex)
       {
-        DiagnosticLog.f("PhilipsHue/EventstreamListener", method, "Process Events failed - {0}", ex.Message);
+        DiagnosticLog.Error("PhilipsHue/EventstreamListener", method, "Process Events failed - {0}", ex.Message);
       }
     }
 

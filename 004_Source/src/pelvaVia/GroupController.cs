@@ -143,13 +143,13 @@ namespace pelvaVia
 			this.bridge = BridgeRegistry.GetBridge(this.bridgeId);
 			if (this.bridge == null)
 			{
-				DiagnosticLog.f(logSource, "Refresh", "Failure to find bridge id [{0}] for [{1}]. Cannot continue", new object[] { bridgeId, this.groupName });
+				DiagnosticLog.Error(logSource, "Refresh", "Failure to find bridge id [{0}] for [{1}]. Cannot continue", new object[] { bridgeId, this.groupName });
 				return false;
 			}
 			this.groupId = this.bridge.GetGroupIdByName(this.groupName);
 			if (this.groupId == null)
 			{
-				DiagnosticLog.f(logSource, "Refresh", "Unable to refresh group [{0}] info - it isn't defined on the bridge", new object[] { this.groupName });
+				DiagnosticLog.Error(logSource, "Refresh", "Unable to refresh group [{0}] info - it isn't defined on the bridge", new object[] { this.groupName });
 				return false;
 			}
 			this.groupRid = this.bridge.GetGroupRidByName(this.groupName);
@@ -204,7 +204,7 @@ namespace pelvaVia
 				this.bridge.SetGroupState(this.groupId, new ReadingEventHandler(this.OnGroupState));
 				return;
 			}
-			DiagnosticLog.f(logSource, "GetState", "This device has no ID yet - Check the bridge has been initialised", new object[0]);
+			DiagnosticLog.Error(logSource, "GetState", "This device has no ID yet - Check the bridge has been initialised", new object[0]);
 		}
 
 		private void OnGroupState(ReadingEventArgs state)
@@ -269,7 +269,7 @@ namespace pelvaVia
 				}
 				catch (Exception)
 				{
-					DiagnosticLog.f(GroupController.logSource, "SetScene", "Unable to recall scene [{0}]", new object[] { sceneName });
+					DiagnosticLog.Error(GroupController.logSource, "SetScene", "Unable to recall scene [{0}]", new object[] { sceneName });
 				}
 			}
 		}
@@ -295,7 +295,7 @@ namespace pelvaVia
 				}
 				catch (Exception)
 				{
-					DiagnosticLog.f(GroupController.logSource, "SetSmartScene", "Unable to recall smart scene [{0}]", new object[] { sceneName });
+					DiagnosticLog.Error(GroupController.logSource, "SetSmartScene", "Unable to recall smart scene [{0}]", new object[] { sceneName });
 				}
 			}
 		}
@@ -315,12 +315,12 @@ namespace pelvaVia
 			{
 				if (e.IsPresent)
 				{
-					DiagnosticLog.f(this.bridge.debugEnabled, GroupController.logSource, "OnGroupTurnedOnOff", "Group Turned On event raised for group [{0}]", new object[] { this.groupName });
+					DiagnosticLog.Debug(this.bridge.debugEnabled, GroupController.logSource, "OnGroupTurnedOnOff", "Group Turned On event raised for group [{0}]", new object[] { this.groupName });
 					this.splusGroup.GroupSwitched(true);
 				}
 				else
 				{
-					DiagnosticLog.f(this.bridge.debugEnabled, GroupController.logSource, "OnGroupTurnedOnOff", "Group Turned Off event raised for group [{0}]", new object[] { this.groupName });
+					DiagnosticLog.Debug(this.bridge.debugEnabled, GroupController.logSource, "OnGroupTurnedOnOff", "Group Turned Off event raised for group [{0}]", new object[] { this.groupName });
 					this.splusGroup.GroupSwitched(false);
 				}
 			}
@@ -330,7 +330,7 @@ namespace pelvaVia
 		{
 			if (e.SensorId.Equals(this.groupId))
 			{
-				DiagnosticLog.f(this.bridge.debugEnabled, GroupController.logSource, "OnGroupBrightnessChanged", "Group Brightness Changed event raised for group [{0}] with value {1}", new object[] { this.groupName, e.Value });
+				DiagnosticLog.Debug(this.bridge.debugEnabled, GroupController.logSource, "OnGroupBrightnessChanged", "Group Brightness Changed event raised for group [{0}] with value {1}", new object[] { this.groupName, e.Value });
 				this.brightness = e.Value;
 				this.splusGroup.GroupBrightnessChanged((ushort)((e.Value / 100) * 65535));
 			}
@@ -338,7 +338,7 @@ namespace pelvaVia
 
 		public void OnGroupSceneChanged(object sender, ReadingEventArgs e)
 		{
-			DiagnosticLog.f(this.bridge.debugEnabled, GroupController.logSource, "OnGroupSceneChanged", "Group Scene Changed event raised for group [{0}] with value {1}", new object[] { this.groupName, e.Unit });
+			DiagnosticLog.Debug(this.bridge.debugEnabled, GroupController.logSource, "OnGroupSceneChanged", "Group Scene Changed event raised for group [{0}] with value {1}", new object[] { this.groupName, e.Unit });
 			if (e.SensorId.Equals(this.groupRid))
 			{
 				this.splusGroup.GroupSceneChanged(e.Unit);

@@ -80,7 +80,7 @@ namespace pelvaVia
 				}
 				catch (Exception ex)
 				{
-					DiagnosticLog.R("PhilipsHue/HueHttpsClient", "TestForError", "Error deserialising response: {0}", new object[]
+					DiagnosticLog.Info("PhilipsHue/HueHttpsClient", "TestForError", "Error deserialising response: {0}", new object[]
 					{
 						ex.Message
 					});
@@ -118,7 +118,7 @@ namespace pelvaVia
 		{
 			string title = "ProcessGetRequest";
 			List<T> list = new List<T>();
-			DiagnosticLog.f(this.Options.debugEnabled, "PhilipsHue/HueHttpsClient", title, "Sending... {0}", new object[]
+			DiagnosticLog.Debug(this.Options.debugEnabled, "PhilipsHue/HueHttpsClient", title, "Sending... {0}", new object[]
 			{
 				request.Url
 			});
@@ -137,7 +137,7 @@ namespace pelvaVia
 					}
 					catch (Exception ex)
 					{
-						DiagnosticLog.f("PhilipsHue/HueHttpsClient", title, "Deserialise failed - {0}. Serialised item - {1}", new object[]
+						DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Deserialise failed - {0}. Serialised item - {1}", new object[]
 						{
 							ex.Message,
 							httpsClientResponse.ContentString
@@ -182,7 +182,7 @@ namespace pelvaVia
 						ApiResponse<R> apiResponse2 = JsonConvert.DeserializeObject<ApiResponse<R>>(contentString2, obj2);
 						text = apiResponse2.Errors[0].Description;
 					}
-					DiagnosticLog.f("PhilipsHue/HueHttpsClient", title, "Response code: {0} Content string: {1}", new object[]
+					DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Response code: {0} Content string: {1}", new object[]
 					{
 						httpsClientResponse.Code,
 						text
@@ -191,7 +191,7 @@ namespace pelvaVia
 			}
 			catch (Exception ex2)
 			{
-				DiagnosticLog.f("PhilipsHue/HueHttpsClient", title, "Failure: {0}", new object[]
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Failure: {0}", new object[]
 				{
 					ex2.Message
 				});
@@ -203,7 +203,7 @@ namespace pelvaVia
 		{
 			string title = "ProcessGetRequestList";
 			List<T> list = new List<T>();
-			DiagnosticLog.f(this.Options.debugEnabled, "PhilipsHue/HueHttpsClient", title, "Sending... {0}", new object[]
+			DiagnosticLog.Debug(this.Options.debugEnabled, "PhilipsHue/HueHttpsClient", title, "Sending... {0}", new object[]
 			{
 				request.Url
 			});
@@ -214,7 +214,7 @@ namespace pelvaVia
 			}
 			catch (Exception ex)
 			{
-				DiagnosticLog.f("PhilipsHue/HueHttpsClient", title, "Failure: {0}", new object[]
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Failure: {0}", new object[]
 				{
 					ex.Message
 				});
@@ -232,7 +232,7 @@ namespace pelvaVia
 				}
 				catch (Exception ex2)
 				{
-					DiagnosticLog.f("PhilipsHue/HueHttpsClient", title, "Deserialise failed - {0}. Serialised item - {1}", new object[]
+					DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Deserialise failed - {0}. Serialised item - {1}", new object[]
 					{
 						ex2.Message,
 						httpsClientResponse.ContentString
@@ -280,7 +280,7 @@ namespace pelvaVia
 					ApiResponse<R> apiResponse2 = JsonConvert.DeserializeObject<ApiResponse<R>>(contentString2, obj2);
 					text = apiResponse2.Errors[0].Description;
 				}
-				DiagnosticLog.f("PhilipsHue/HueHttpsClient", title, "Response code: {0} Content string: {1}", new object[]
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Response code: {0} Content string: {1}", new object[]
 				{
 					httpsClientResponse.Code,
 					text
@@ -297,7 +297,7 @@ namespace pelvaVia
 		private bool ProcessPutRequest(HttpsClientRequest request)
 		{
 			string title = "ProcessPutRequest";
-			DiagnosticLog.f(this.Options.debugEnabled, "PhilipsHue/HueHttpsClient", title, "Sending to {0} with {1}", new object[]
+			DiagnosticLog.Debug(this.Options.debugEnabled, "PhilipsHue/HueHttpsClient", title, "Sending to {0} with {1}", new object[]
 			{
 				request.Url,
 				request.ContentString
@@ -319,7 +319,7 @@ namespace pelvaVia
 					ApiResponse<JToken> apiResponse = JsonConvert.DeserializeObject<ApiResponse<JToken>>(contentString, settings);
 					text = apiResponse.Errors[0].Description;
 				}
-				DiagnosticLog.f("PhilipsHue/HueHttpsClient", title, "Response code: {0} Content string: {1}", new object[]
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Response code: {0} Content string: {1}", new object[]
 				{
 					httpsClientResponse.Code,
 					text
@@ -327,7 +327,7 @@ namespace pelvaVia
 			}
 			catch (Exception ex)
 			{
-				DiagnosticLog.f("PhilipsHue/HueHttpsClient", title, "Failure: {0}", new object[]
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Failure: {0}", new object[]
 				{
 					ex.Message
 				});
@@ -343,7 +343,7 @@ namespace pelvaVia
 			request.RequestType = RequestType.Post;
 			request.ContentString = "{\"devicetype\": \"ZenvatixHue#Processor\", \"generateclientkey\":true}";
 			HttpsClientResponse httpsClientResponse = this.client.Dispatch(request);
-			DiagnosticLog.f(this.Options.debugEnabled, "PhilipsHue/HueHttpsClient", "CreateUser", "Sending... {0}", new object[]
+			DiagnosticLog.Debug(this.Options.debugEnabled, "PhilipsHue/HueHttpsClient", "CreateUser", "Sending... {0}", new object[]
 			{
 				request.Url
 			});
@@ -355,7 +355,7 @@ namespace pelvaVia
 				{
 					text = httpsClientResponse.ContentString;
 				}
-				DiagnosticLog.f("PhilipsHue/HueHttpsClient", title, "Creating user response code: {0} Content string: {1}", new object[]
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Creating user response code: {0} Content string: {1}", new object[]
 				{
 					httpsClientResponse.Code,
 					text
@@ -378,11 +378,11 @@ namespace pelvaVia
 						SetApplicationKey(username);
 						return true;
 					}
-					DiagnosticLog.f("PhilipsHue/HueHttpsClient", title, "Username could not be retrieved from API response.", new object[0]);
+					DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Username could not be retrieved from API response.", new object[0]);
 				}
 				else
 				{
-					DiagnosticLog.f("PhilipsHue/HueHttpsClient", title, "CreateUser failed ({0}): {1}", new object[]
+					DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "CreateUser failed ({0}): {1}", new object[]
 					{
 						num,
 						description
@@ -806,7 +806,7 @@ namespace pelvaVia
 			}
 			catch (Exception ex)
 			{
-				DiagnosticLog.f("PhilipsHue/HueHttpsClient", "SerialiseContent", ex.Message, new object[0]);
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", "SerialiseContent", ex.Message, new object[0]);
 				result = string.Empty;
 			}
 			return result;

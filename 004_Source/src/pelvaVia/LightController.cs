@@ -30,7 +30,7 @@ namespace pelvaVia
 					this.EnsureInitialised();
 					return true;
 				}
-				DiagnosticLog.f(this.GetLogSource(), "Refresh", "Unable to refresh light [{0}] info - it isn't defined on the bridge", new object[] { this.GetDeviceName() });
+				DiagnosticLog.Error(this.GetLogSource(), "Refresh", "Unable to refresh light [{0}] info - it isn't defined on the bridge", new object[] { this.GetDeviceName() });
 			}
 			return false;
 		}
@@ -50,7 +50,7 @@ namespace pelvaVia
 				this.GetBridge().SetLightState(this.lightId, new SceneEventHandler(this.OnLightState));
 				return;
 			}
-			DiagnosticLog.f(this.GetLogSource(), "GetState", "This device has no ID yet - Check the bridge has been initialised", new object[0]);
+			DiagnosticLog.Error(this.GetLogSource(), "GetState", "This device has no ID yet - Check the bridge has been initialised", new object[0]);
 		}
 
 		private void OnLightState(SceneEventArgs state)
@@ -112,12 +112,12 @@ namespace pelvaVia
 			{
 				if (e.IsActive)
 				{
-					DiagnosticLog.f(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightTurnedOn", "Light Turned On event raised for light [{0}]", new object[] { this.GetDeviceName() });
+					DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightTurnedOn", "Light Turned On event raised for light [{0}]", new object[] { this.GetDeviceName() });
 					this.GetSplusDevice().LightSwitched(true);
 				}
 				else
 				{
-					DiagnosticLog.f(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightTurnedOff", "Light Turned Off event raised for light [{0}]", new object[] { this.GetDeviceName() });
+					DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightTurnedOff", "Light Turned Off event raised for light [{0}]", new object[] { this.GetDeviceName() });
 					this.GetSplusDevice().LightSwitched(false);
 				}
 			}
@@ -127,7 +127,7 @@ namespace pelvaVia
 		{
 			if (e.Id.Equals(this.lightId))
 			{
-				DiagnosticLog.f(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightBrightnessChanged", "Light Brightness Changed event raised for light [{0}] with value {1}", new object[] { this.GetDeviceName(), e.ColourX });
+				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightBrightnessChanged", "Light Brightness Changed event raised for light [{0}] with value {1}", new object[] { this.GetDeviceName(), e.ColourX });
 				this.brightness = (double)e.ColourX / 100;
 				this.GetSplusDevice().LightBrightnessChanged((ushort)(this.brightness * 65535));
 			}
@@ -137,7 +137,7 @@ namespace pelvaVia
 		{
 			if (e.Id.Equals(this.lightId))
 			{
-				DiagnosticLog.f(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightColourChanged", "Light Colour Changed event raised for light [{0}] with values X={1}, Y={2}", new object[] { this.GetDeviceName(), e.Brightness, e.Temperature });
+				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightColourChanged", "Light Colour Changed event raised for light [{0}] with values X={1}, Y={2}", new object[] { this.GetDeviceName(), e.Brightness, e.Temperature });
 				double[] numArray = ColourConverter.XyToHsv(e.Brightness, e.Temperature, this.brightness);
 				ushort num = (ushort)Math.Max(2000, Math.Min((double)1000000 / e.ColourY, 6500));
 				ushort num1 = (ushort)((numArray[0] / 360) * 65535);
@@ -150,7 +150,7 @@ namespace pelvaVia
 		{
 			if (e.Id.Equals(this.lightId))
 			{
-				DiagnosticLog.f(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightTempChanged", "Light Colour Changed event raised for light [{0}] with value {1}", new object[] { this.GetDeviceName(), e.ColourY });
+				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightTempChanged", "Light Colour Changed event raised for light [{0}] with value {1}", new object[] { this.GetDeviceName(), e.ColourY });
 				this.GetSplusDevice().LightTempChanged((ushort)Math.Max(2000, Math.Min((double)1000000 / e.ColourY, 6500)));
 			}
 		}
