@@ -39,10 +39,10 @@ namespace PhilipsHue.Tests
 				Assert.Equal(type == "zigbee_connectivity", Rig.Log.Since(mark).Contains("Event type [zigbee_connectivity] not provided for"));
 				return;
 			}
-			Assert.Equal("r1", Assert.Single(events).GetDeviceName());
-			Assert.Equal("2026-12-10T10:00:00Z", events[0].GetDeviceId());
-			Assert.Equal(kind, events[0].GetDeviceType().ToString());
-			Assert.Equal(values, string.Join(" ", (events[0].GetColourXy() ?? new double[0]).Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture))));
+			Assert.Equal("r1", Assert.Single(events).GetResourceId());
+			Assert.Equal("2026-12-10T10:00:00Z", events[0].GetCreationTime());
+			Assert.Equal(kind, events[0].GetEventKind().ToString());
+			Assert.Equal(values, string.Join(" ", (events[0].GetValues() ?? new double[0]).Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture))));
 		}
 
 		[Fact]

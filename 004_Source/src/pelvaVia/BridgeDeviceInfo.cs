@@ -2,52 +2,52 @@ namespace pelvaVia
 {
 	internal sealed class BridgeDeviceInfo
 	{
-		private string deviceId;
+		private string creationTime;
 
-		private HueEventKind deviceType;
+		private HueEventKind eventKind;
 
-		private string deviceName;
+		private string resourceId;
 
-		private double[] colourXy;
+		private double[] values;
 
-		public string GetDeviceId()
+		public string GetCreationTime()
 		{
-			return this.deviceId;
+			return this.creationTime;
 		}
 
-		public void SetDeviceId(string value)
+		public void SetCreationTime(string value)
 		{
-			this.deviceId = value;
+			this.creationTime = value;
 		}
 
-		public HueEventKind GetDeviceType()
+		public HueEventKind GetEventKind()
 		{
-			return this.deviceType;
+			return this.eventKind;
 		}
 
-		public void SetDeviceType(HueEventKind value)
+		public void SetEventKind(HueEventKind value)
 		{
-			this.deviceType = value;
+			this.eventKind = value;
 		}
 
-		public string GetDeviceName()
+		public string GetResourceId()
 		{
-			return this.deviceName;
+			return this.resourceId;
 		}
 
-		public void SetDeviceName(string value)
+		public void SetResourceId(string value)
 		{
-			this.deviceName = value;
+			this.resourceId = value;
 		}
 
-		public double[] GetColourXy()
+		public double[] GetValues()
 		{
-			return this.colourXy;
+			return this.values;
 		}
 
-		public void SetColourXy(double[] value)
+		public void SetValues(double[] value)
 		{
-			this.colourXy = value;
+			this.values = value;
 		}
 	}
 }

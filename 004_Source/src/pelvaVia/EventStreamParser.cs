@@ -41,33 +41,33 @@ namespace pelvaVia
                                 NullValueHandling = NullValueHandling.Ignore
                             });
                             entry = new BridgeDeviceInfo();
-                            entry.SetDeviceId(creationTime);
-                            entry.SetDeviceName(light.Id);                            if (light.On != null)
+                            entry.SetCreationTime(creationTime);
+                            entry.SetResourceId(light.Id);                            if (light.On != null)
                             {
                                 if (light.On.On)
                                 {
-                                    entry.SetDeviceType(HueEventKind.LightOn);
+                                    entry.SetEventKind(HueEventKind.LightOn);
                                 }
                                 else
                                 {
-                                    entry.SetDeviceType(HueEventKind.LightOff);
+                                    entry.SetEventKind(HueEventKind.LightOff);
                                 }
                             }                            else if (light.Dimming != null)
                             {
-                                entry.SetDeviceType(HueEventKind.LightBrightness);
-                                entry.SetColourXy(new double[]{light.Dimming.Brightness});
+                                entry.SetEventKind(HueEventKind.LightBrightness);
+                                entry.SetValues(new double[]{light.Dimming.Brightness});
                             }
                             else if(light.ColourTemperature != null)
                             {
                                 if(light.Colour != null)
                                 {
-                                    entry.SetDeviceType(HueEventKind.LightColour);
-                                    entry.SetColourXy(new double[] {light.ColourTemperature.Mirek,light.Colour.Xy.X,light.Colour.Xy.Y});
+                                    entry.SetEventKind(HueEventKind.LightColour);
+                                    entry.SetValues(new double[] {light.ColourTemperature.Mirek,light.Colour.Xy.X,light.Colour.Xy.Y});
                                 }
                                 else
                                 {
-                                    entry.SetDeviceType(HueEventKind.LightTemp);
-                                    entry.SetColourXy(new double[]{light.ColourTemperature.Mirek});
+                                    entry.SetEventKind(HueEventKind.LightTemp);
+                                    entry.SetValues(new double[]{light.ColourTemperature.Mirek});
                                 }
                             }
                             break;
@@ -82,21 +82,21 @@ namespace pelvaVia
                                 NullValueHandling = NullValueHandling.Ignore
                             });
                             entry = new BridgeDeviceInfo();
-                            entry.SetDeviceId(creationTime);
-                            entry.SetDeviceName(group.Id);                            if (group.On != null)
+                            entry.SetCreationTime(creationTime);
+                            entry.SetResourceId(group.Id);                            if (group.On != null)
                             {
                                 if (group.On.On)
                                 {
-                                    entry.SetDeviceType(HueEventKind.GroupOn);
+                                    entry.SetEventKind(HueEventKind.GroupOn);
                                 }
                                 else
                                 {
-                                    entry.SetDeviceType(HueEventKind.GroupOff);
+                                    entry.SetEventKind(HueEventKind.GroupOff);
                                 }
                             }                            else if (group.Dimming != null)
                             {
-                                entry.SetDeviceType(HueEventKind.GroupBrightness);
-                                entry.SetColourXy(new double[]{group.Dimming.Brightness});
+                                entry.SetEventKind(HueEventKind.GroupBrightness);
+                                entry.SetValues(new double[]{group.Dimming.Brightness});
                             }
                             break;
                         }
@@ -110,13 +110,13 @@ namespace pelvaVia
                                 NullValueHandling = NullValueHandling.Ignore
                             });
                             entry = new BridgeDeviceInfo();
-                            entry.SetDeviceId(creationTime);
-                            entry.SetDeviceName(motion.Id);
+                            entry.SetCreationTime(creationTime);
+                            entry.SetResourceId(motion.Id);
                             if (motion.Motion != null)
                             {
                                 if (motion.Motion.Motion)
                                 {
-                                    entry.SetDeviceType(HueEventKind.MotionDetected);
+                                    entry.SetEventKind(HueEventKind.MotionDetected);
                                 }
                                 else
                                 {
@@ -127,11 +127,11 @@ namespace pelvaVia
                             {
                                 if (motion.Enabled)
                                 {
-                                    entry.SetDeviceType(HueEventKind.SensorEnabled);
+                                    entry.SetEventKind(HueEventKind.SensorEnabled);
                                 }
                                 else
                                 {
-                                    entry.SetDeviceType(HueEventKind.SensorDisabled);
+                                    entry.SetEventKind(HueEventKind.SensorDisabled);
                                 }
                             }
                             break;
@@ -148,10 +148,10 @@ namespace pelvaVia
                             if (lightLevel.Light != null)
                             {
                                 entry = new BridgeDeviceInfo();
-                                entry.SetDeviceId(creationTime);
-                                entry.SetDeviceType(HueEventKind.LightLevel);
-                                entry.SetDeviceName(lightLevel.Id);
-                                entry.SetColourXy(new double[] {lightLevel.Light.LightLevel});
+                                entry.SetCreationTime(creationTime);
+                                entry.SetEventKind(HueEventKind.LightLevel);
+                                entry.SetResourceId(lightLevel.Id);
+                                entry.SetValues(new double[] {lightLevel.Light.LightLevel});
                             }
                             break;
                         }
@@ -167,10 +167,10 @@ namespace pelvaVia
                             if (temperature.Temperature != null)
                             {
                                 entry = new BridgeDeviceInfo();
-                                entry.SetDeviceId(creationTime);
-                                entry.SetDeviceType(HueEventKind.Temperature);
-                                entry.SetDeviceName(temperature.Id);
-                                entry.SetColourXy(new double[] {temperature.Temperature.Temperature});
+                                entry.SetCreationTime(creationTime);
+                                entry.SetEventKind(HueEventKind.Temperature);
+                                entry.SetResourceId(temperature.Id);
+                                entry.SetValues(new double[] {temperature.Temperature.Temperature});
                             }
                             break;
                         }
@@ -186,9 +186,9 @@ namespace pelvaVia
                             if (scene.Status != null && scene.Status.Active.ToLower() != "inactive")
                             {
                                 entry = new BridgeDeviceInfo();
-                                entry.SetDeviceId(creationTime);
-                                entry.SetDeviceType(HueEventKind.SceneSet);
-                                entry.SetDeviceName(scene.Id);
+                                entry.SetCreationTime(creationTime);
+                                entry.SetEventKind(HueEventKind.SceneSet);
+                                entry.SetResourceId(scene.Id);
                             }
                             break;
                         }
@@ -204,10 +204,10 @@ namespace pelvaVia
                             if (power.PowerState != null)
                             {
                                 entry = new BridgeDeviceInfo();
-                                entry.SetDeviceId(creationTime);
-                                entry.SetDeviceType(HueEventKind.DevicePower);
-                                entry.SetDeviceName(power.Id);
-                                entry.SetColourXy(new double[] {power.PowerState.BatteryLevel});
+                                entry.SetCreationTime(creationTime);
+                                entry.SetEventKind(HueEventKind.DevicePower);
+                                entry.SetResourceId(power.Id);
+                                entry.SetValues(new double[] {power.PowerState.BatteryLevel});
                             }
                             break;
                         }
@@ -227,9 +227,9 @@ namespace pelvaVia
                             if (contact.ContactReport != null)
                             {
                                 entry = new BridgeDeviceInfo();
-                                entry.SetDeviceId(creationTime);
-                                entry.SetDeviceType(contact.ContactReport.State == "contact" ? HueEventKind.Contact : HueEventKind.NoContact);
-                                entry.SetDeviceName(contact.Id);
+                                entry.SetCreationTime(creationTime);
+                                entry.SetEventKind(contact.ContactReport.State == "contact" ? HueEventKind.Contact : HueEventKind.NoContact);
+                                entry.SetResourceId(contact.Id);
                             }
                             break;
                         }

@@ -135,98 +135,98 @@ namespace pelvaVia
           {
             continue;
           }
-          HueEventKind type = e.GetDeviceType();
+          HueEventKind type = e.GetEventKind();
           switch (type)
           {
             case HueEventKind.LightOn:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} turned on at {1}", e.GetDeviceName(), e.GetDeviceId());
-              this.Controller.RaiseLightSwitched(e.GetDeviceName(), true);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} turned on at {1}", e.GetResourceId(), e.GetCreationTime());
+              this.Controller.RaiseLightSwitched(e.GetResourceId(), true);
               break;
 
             case HueEventKind.LightOff:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} turned off at {1}", e.GetDeviceName(), e.GetDeviceId());
-              this.Controller.RaiseLightSwitched(e.GetDeviceName(), false);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} turned off at {1}", e.GetResourceId(), e.GetCreationTime());
+              this.Controller.RaiseLightSwitched(e.GetResourceId(), false);
               break;
 
             case HueEventKind.LightBrightness:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} brightness set to {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
-              this.Controller.RaiseLightBrightnessChanged(e.GetDeviceName(), e.GetColourXy()[0]);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} brightness set to {1} at {2}", e.GetResourceId(), e.GetValues()[0], e.GetCreationTime());
+              this.Controller.RaiseLightBrightnessChanged(e.GetResourceId(), e.GetValues()[0]);
               break;
 
             case HueEventKind.LightColour:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} colour set to temperature:{1}, x:{2}, y:{3} at {4}", e.GetDeviceName(), e.GetColourXy()[0], e.GetColourXy()[1], e.GetColourXy()[2], e.GetDeviceId());
-              this.Controller.RaiseLightColourChanged(e.GetDeviceName(), e.GetColourXy()[0], e.GetColourXy()[1], e.GetColourXy()[2]);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} colour set to temperature:{1}, x:{2}, y:{3} at {4}", e.GetResourceId(), e.GetValues()[0], e.GetValues()[1], e.GetValues()[2], e.GetCreationTime());
+              this.Controller.RaiseLightColourChanged(e.GetResourceId(), e.GetValues()[0], e.GetValues()[1], e.GetValues()[2]);
               break;
 
             case HueEventKind.LightTemp:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} colour temperature set to {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
-              this.Controller.RaiseLightTemperatureChanged(e.GetDeviceName(), e.GetColourXy()[0]);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Light {0} colour temperature set to {1} at {2}", e.GetResourceId(), e.GetValues()[0], e.GetCreationTime());
+              this.Controller.RaiseLightTemperatureChanged(e.GetResourceId(), e.GetValues()[0]);
               break;
 
             case HueEventKind.GroupOn:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Group {0} turned on at {1}", e.GetDeviceName(), e.GetDeviceId());
-              this.Controller.RaiseGroupSwitched(e.GetDeviceName(), true);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Group {0} turned on at {1}", e.GetResourceId(), e.GetCreationTime());
+              this.Controller.RaiseGroupSwitched(e.GetResourceId(), true);
               break;
 
             case HueEventKind.GroupOff:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Group {0} turned off at {1}", e.GetDeviceName(), e.GetDeviceId());
-              this.Controller.RaiseGroupSwitched(e.GetDeviceName(), false);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Group {0} turned off at {1}", e.GetResourceId(), e.GetCreationTime());
+              this.Controller.RaiseGroupSwitched(e.GetResourceId(), false);
               break;
 
             case HueEventKind.GroupBrightness:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Group {0} brightness set to {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
-              this.Controller.RaiseGroupBrightnessChanged(e.GetDeviceName(), e.GetColourXy()[0]);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Group {0} brightness set to {1} at {2}", e.GetResourceId(), e.GetValues()[0], e.GetCreationTime());
+              this.Controller.RaiseGroupBrightnessChanged(e.GetResourceId(), e.GetValues()[0]);
               break;
 
             case HueEventKind.SensorEnabled:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} enabled at {1}", e.GetDeviceName(), e.GetDeviceId());
-              this.Controller.RaiseSensorEnabledChanged(e.GetDeviceName(), true);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} enabled at {1}", e.GetResourceId(), e.GetCreationTime());
+              this.Controller.RaiseSensorEnabledChanged(e.GetResourceId(), true);
               break;
 
             case HueEventKind.SensorDisabled:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} disabled at {1}", e.GetDeviceName(), e.GetDeviceId());
-              this.Controller.RaiseSensorEnabledChanged(e.GetDeviceName(), false);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} disabled at {1}", e.GetResourceId(), e.GetCreationTime());
+              this.Controller.RaiseSensorEnabledChanged(e.GetResourceId(), false);
               break;
 
             case HueEventKind.MotionDetected:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} detected motion at {1}", e.GetDeviceName(), e.GetDeviceId());
-              this.Controller.RaiseMotionDetected(e.GetDeviceName());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} detected motion at {1}", e.GetResourceId(), e.GetCreationTime());
+              this.Controller.RaiseMotionDetected(e.GetResourceId());
               break;
 
             case HueEventKind.LightLevel:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} triggered by a light level of {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
-              this.Controller.RaiseLightLevelChanged(e.GetDeviceName(), (Int32)e.GetColourXy()[0]);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor with Rid {0} triggered by a light level of {1} at {2}", e.GetResourceId(), e.GetValues()[0], e.GetCreationTime());
+              this.Controller.RaiseLightLevelChanged(e.GetResourceId(), (Int32)e.GetValues()[0]);
               break;
 
             case HueEventKind.Temperature:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor Rid {0} reported a temperature of {1} at {2}", e.GetDeviceName(), e.GetColourXy()[0], e.GetDeviceId());
-              this.Controller.RaiseSensorTemperatureUpdated(e.GetDeviceName(), e.GetColourXy()[0]);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Sensor Rid {0} reported a temperature of {1} at {2}", e.GetResourceId(), e.GetValues()[0], e.GetCreationTime());
+              this.Controller.RaiseSensorTemperatureUpdated(e.GetResourceId(), e.GetValues()[0]);
               break;
 
             case HueEventKind.SceneSet:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Scene {0} set at {1}", e.GetDeviceName(), e.GetDeviceId());
-              this.Controller.RaiseGroupSceneChanged(e.GetDeviceName());
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Scene {0} set at {1}", e.GetResourceId(), e.GetCreationTime());
+              this.Controller.RaiseGroupSceneChanged(e.GetResourceId());
               break;
 
             case HueEventKind.DevicePower:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Battery level of {0} for device {1}", e.GetColourXy()[0], e.GetDeviceName());
-              this.Controller.RaiseBatteryLevelUpdated(e.GetDeviceName(), (Int32)e.GetColourXy()[0]);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Battery level of {0} for device {1}", e.GetValues()[0], e.GetResourceId());
+              this.Controller.RaiseBatteryLevelUpdated(e.GetResourceId(), (Int32)e.GetValues()[0]);
               break;
 
             case HueEventKind.Contact:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Contact for device {0}", e.GetDeviceName());
-              this.Controller.RaiseContactUpdated(e.GetDeviceName(), true);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Contact for device {0}", e.GetResourceId());
+              this.Controller.RaiseContactUpdated(e.GetResourceId(), true);
               break;
 
             case HueEventKind.NoContact:
-              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "No Contact for device {0}", e.GetDeviceName());
-              this.Controller.RaiseContactUpdated(e.GetDeviceName(), false);
+              DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "No Contact for device {0}", e.GetResourceId());
+              this.Controller.RaiseContactUpdated(e.GetResourceId(), false);
               break;
 
             case HueEventKind.GroupColour:
             case HueEventKind.GroupTemp:
             default:
-              DiagnosticLog.Error("PhilipsHue/EventstreamListener", method, "Process Events failed - Event type [{0}] not provided for.", e.GetDeviceType());
+              DiagnosticLog.Error("PhilipsHue/EventstreamListener", method, "Process Events failed - Event type [{0}] not provided for.", e.GetEventKind());
               break;
           }
         }
