@@ -17,9 +17,9 @@ namespace pelvaVia
     public HueBridgeClient Controller;
 
     /// <summary>
-    /// Hub.
+    /// Bridge address.
     /// </summary>
-    private string ip;
+    private string address;
 
     /// <summary>
     /// Hub key; one required in every API request.
@@ -36,11 +36,11 @@ namespace pelvaVia
     /// <summary>
     /// Create an instance of the EventListener class.
     /// </summary>
-    /// <param name="hub"></param>
+    /// <param name="address"></param>
     /// <param name="key"></param>
-    public EventstreamListener(string hub, string key)
+    public EventstreamListener(string address, string key)
     {
-      this.ip = hub;
+      this.address = address;
       this.http = new HttpsClient();
       this.http.HostVerification = false;
       this.http.PeerVerification = false;
@@ -82,7 +82,7 @@ namespace pelvaVia
     {
       var request = new HttpsClientRequest
       {
-        Url = new Crestron.SimplSharp.Net.Http.UrlParser(String.Format("https://{0}/eventstream/clip/v2", this.ip)),
+        Url = new Crestron.SimplSharp.Net.Http.UrlParser(String.Format("https://{0}/eventstream/clip/v2", this.address)),
         RequestType = RequestType.Get
       };
       request.Header.AddHeader(new HttpsHeader("hue-application-key", this.key));
