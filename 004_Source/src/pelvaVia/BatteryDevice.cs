@@ -37,9 +37,9 @@ namespace pelvaVia
 
         public void OnBatteryLevelChanged(object sender, CodeEventArgs e)
         {
-            if (e.Code.Equals(deviceId))
+            if (e.Id.Equals(deviceId))
             {
-                GetSplusDevice().BatteryLevelUpdated((ushort)e.Value);
+                GetSplusDevice().BatteryLevelUpdated((ushort)e.BatteryLevel);
                 DiagnosticLog.Debug(GetBridge().debugEnabled, GetLogSource(), "OnBatteryLevelUpdated", "Battery Level Update event raised for device [{0}]", GetDeviceName());
             }
         }

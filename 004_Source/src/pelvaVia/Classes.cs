@@ -24,20 +24,20 @@ namespace pelvaVia
     // ##########################################################################
     internal sealed class StateEventArgs : EventArgs
     {
-        public string Name;
-        public bool IsOn;
-        public int Level;
+        public string Id;
+        public bool IsEnabled;
+        public int LightLevel;
         public double Temperature;
-        public bool IsReachable;
+        public bool HasContact;
     }
 
     // ##########################################################################
     internal sealed class ReadingEventArgs : EventArgs
     {
-        public string SensorId;
-        public bool IsPresent;
-        public double Value;
-        public string Unit;
+        public string Id;
+        public bool IsOn;
+        public double Brightness;
+        public string SceneName;
     }
 
     // ##########################################################################
@@ -96,18 +96,18 @@ namespace pelvaVia
     {
         internal string Id;
         internal string Title;
-        internal string Url;
+        internal string GroupRid;
     }
 
     // ##########################################################################
     internal sealed class SceneEventArgs : EventArgs
     {
         public string Id;
-        public bool IsActive;
+        public bool IsOn;
+        public double Brightness;
+        public double Mirek;
         public double ColourX;
         public double ColourY;
-        public double Brightness;
-        public double Temperature;
     }
 
     // ##########################################################################
@@ -116,8 +116,8 @@ namespace pelvaVia
     // ##########################################################################
     internal sealed class CodeEventArgs : EventArgs
     {
-        public string Code;
-        public int Value;
+        public string Id;
+        public int BatteryLevel;
     }
 
     // ##########################################################################
@@ -156,12 +156,12 @@ namespace pelvaVia
     internal sealed class LightInfo
     {
         internal string Id;
+        internal string MotionId;
+        internal string LightLevelId;
+        internal string TemperatureId;
+        internal string DevicePowerId;
+        internal string ContactId;
         internal string Name;
-        internal string Type;
-        internal string Group;
-        internal string Model;
-        internal string Manufacturer;
-        internal string Version;
     }
 
     // ##########################################################################
@@ -170,7 +170,7 @@ namespace pelvaVia
         internal string Id;
         internal string Name;
         internal string Kind;
-        internal string Value;
+        internal string GroupRid;
     }
 
     // ##########################################################################
@@ -208,8 +208,8 @@ namespace pelvaVia
     internal sealed class Record
     {
         internal string Id;
+        internal string LightId;
         internal string Name;
-        internal string Value;
     }
 
     // ##########################################################################

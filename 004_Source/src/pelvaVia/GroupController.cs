@@ -311,9 +311,9 @@ namespace pelvaVia
 
 		public void OnGroupOnOffChanged(object sender, ReadingEventArgs e)
 		{
-			if (e.SensorId.Equals(this.groupId))
+			if (e.Id.Equals(this.groupId))
 			{
-				if (e.IsPresent)
+				if (e.IsOn)
 				{
 					DiagnosticLog.Debug(this.bridge.debugEnabled, GroupController.logSource, "OnGroupTurnedOnOff", "Group Turned On event raised for group [{0}]", new object[] { this.groupName });
 					this.splusGroup.GroupSwitched(true);
@@ -328,20 +328,20 @@ namespace pelvaVia
 
 		public void OnGroupBrightnessChanged(object sender, ReadingEventArgs e)
 		{
-			if (e.SensorId.Equals(this.groupId))
+			if (e.Id.Equals(this.groupId))
 			{
-				DiagnosticLog.Debug(this.bridge.debugEnabled, GroupController.logSource, "OnGroupBrightnessChanged", "Group Brightness Changed event raised for group [{0}] with value {1}", new object[] { this.groupName, e.Value });
-				this.brightness = e.Value;
-				this.splusGroup.GroupBrightnessChanged((ushort)((e.Value / 100) * 65535));
+				DiagnosticLog.Debug(this.bridge.debugEnabled, GroupController.logSource, "OnGroupBrightnessChanged", "Group Brightness Changed event raised for group [{0}] with value {1}", new object[] { this.groupName, e.Brightness });
+				this.brightness = e.Brightness;
+				this.splusGroup.GroupBrightnessChanged((ushort)((e.Brightness / 100) * 65535));
 			}
 		}
 
 		public void OnGroupSceneChanged(object sender, ReadingEventArgs e)
 		{
-			DiagnosticLog.Debug(this.bridge.debugEnabled, GroupController.logSource, "OnGroupSceneChanged", "Group Scene Changed event raised for group [{0}] with value {1}", new object[] { this.groupName, e.Unit });
-			if (e.SensorId.Equals(this.groupRid))
+			DiagnosticLog.Debug(this.bridge.debugEnabled, GroupController.logSource, "OnGroupSceneChanged", "Group Scene Changed event raised for group [{0}] with value {1}", new object[] { this.groupName, e.SceneName });
+			if (e.Id.Equals(this.groupRid))
 			{
-				this.splusGroup.GroupSceneChanged(e.Unit);
+				this.splusGroup.GroupSceneChanged(e.SceneName);
 			}
 		}
 	}

@@ -168,11 +168,11 @@ namespace pelvaVia
 		#region LOOKUPS
 		public bool TryGetLight(string name, out string description, out string lightId)
 		{
-			Record record = this.cache.Records.Find(x => x.Value.ToLower().Trim() == name.ToLower().Trim());
+			Record record = this.cache.Records.Find(x => x.Name.ToLower().Trim() == name.ToLower().Trim());
 			if (record != null)
 			{
-				description = record.Value;
-				lightId = record.Name;
+				description = record.Name;
+				lightId = record.LightId;
 				return true;
 			}
 			description = name;
@@ -182,18 +182,18 @@ namespace pelvaVia
 
 		public bool TryGetSensor(string name, out string description, out string motionId, out string lightLevelId, out string temperatureId, out string devicePowerId, out string contactId)
 		{
-			LightInfo sensor = this.cache.LightInfos.Find(x => x.Version.ToLower().Trim() == name.ToLower().Trim());
+			LightInfo sensor = this.cache.LightInfos.Find(x => x.Name.ToLower().Trim() == name.ToLower().Trim());
 			if (sensor == null)
 			{
 				description = motionId = lightLevelId = temperatureId = devicePowerId = contactId = null;
 				return false;
 			}
-			description = sensor.Version;
-			motionId = sensor.Name;
-			lightLevelId = sensor.Type;
-			temperatureId = sensor.Group;
-			devicePowerId = sensor.Model;
-			contactId = sensor.Manufacturer;
+			description = sensor.Name;
+			motionId = sensor.MotionId;
+			lightLevelId = sensor.LightLevelId;
+			temperatureId = sensor.TemperatureId;
+			devicePowerId = sensor.DevicePowerId;
+			contactId = sensor.ContactId;
 			return true;
 		}
 
@@ -209,12 +209,12 @@ namespace pelvaVia
 
 		public List<Link> GetScenesByGroupRid(string groupRid)
 		{
-			return this.cache.Links.FindAll(x => x.Url == groupRid);
+			return this.cache.Links.FindAll(x => x.GroupRid == groupRid);
 		}
 
 		public List<Link> GetSmartScenesByGroupRid(string groupRid)
 		{
-			return this.cache.Aliases.FindAll(x => x.Url == groupRid);
+			return this.cache.Aliases.FindAll(x => x.GroupRid == groupRid);
 		}
 
 		private bool IsGroupedLight(string id)
@@ -328,7 +328,7 @@ namespace pelvaVia
 				ReadingEventArgs group = this.http.GetGroupedLightState(id);
 				if (group != null)
 				{
-					callback(new SceneEventArgs { Id = group.SensorId, IsActive = group.IsPresent, ColourX = group.Value });
+					callback(new SceneEventArgs { Id = group.Id, IsOn = group.IsOn, Brightness = group.Brightness });
 				}
 				return;
 			}
@@ -371,7 +371,7 @@ namespace pelvaVia
 			{
 				if (!string.IsNullOrEmpty(id))
 				{
-					state.Name = id;
+					state.Id = id;
 					callback(state);
 				}
 			}
@@ -381,33 +381,33 @@ namespace pelvaVia
 		#region EVENTS
 		public void RaiseLightSwitched(string id, bool isOn)
 		{
-			this.RaiseLight(this.lightSwitchedHandler, new SceneEventArgs { Id = id, IsActive = isOn });
+			this.RaiseLight(this.lightSwitchedHandler, new SceneEventArgs { Id = id, IsOn = isOn });
 		}
 
 		public void RaiseLightBrightnessChanged(string id, double brightness)
 		{
-			this.RaiseLight(this.lightBrightnessHandler, new SceneEventArgs { Id = id, ColourX = brightness });
+			this.RaiseLight(this.lightBrightnessHandler, new SceneEventArgs { Id = id, Brightness = brightness });
 		}
 
 		public void RaiseLightColourChanged(string id, double mirek, double x, double y)
 		{
-			this.RaiseLight(this.lightColourHandler, new SceneEventArgs { Id = id, ColourY = mirek, Brightness = x, Temperature = y });
+			this.RaiseLight(this.lightColourHandler, new SceneEventArgs { Id = id, Mirek = mirek, ColourX = x, ColourY = y });
 		}
 
 		public void RaiseLightTemperatureChanged(string id, double mirek)
 		{
-			this.RaiseLight(this.lightTemperatureHandler, new SceneEventArgs { Id = id, ColourY = mirek });
+			this.RaiseLight(this.lightTemperatureHandler, new SceneEventArgs { Id = id, Mirek = mirek });
 		}
 
 		public void RaiseGroupSwitched(string id, bool isOn)
 		{
-			this.RaiseGroup(this.groupSwitchedHandler, new ReadingEventArgs { SensorId = id, IsPresent = isOn });
-			this.RaiseLight(this.lightSwitchedHandler, new SceneEventArgs { Id = id, IsActive = isOn });
+			this.RaiseGroup(this.groupSwitchedHandler, new ReadingEventArgs { Id = id, IsOn = isOn });
+			this.RaiseLight(this.lightSwitchedHandler, new SceneEventArgs { Id = id, IsOn = isOn });
 		}
 
 		public void RaiseGroupBrightnessChanged(string id, double brightness)
 		{
-			this.RaiseGroup(this.groupBrightnessHandler, new ReadingEventArgs { SensorId = id, Value = brightness });
+			this.RaiseGroup(this.groupBrightnessHandler, new ReadingEventArgs { Id = id, Brightness = brightness });
 		}
 
 		public void RaiseGroupSceneChanged(string sceneId)
@@ -415,40 +415,40 @@ namespace pelvaVia
 			Link scene = this.cache.Links.Find(x => x.Id == sceneId);
 			if (scene != null)
 			{
-				this.RaiseGroup(this.groupSceneHandler, new ReadingEventArgs { SensorId = scene.Url, Unit = scene.Title });
+				this.RaiseGroup(this.groupSceneHandler, new ReadingEventArgs { Id = scene.GroupRid, SceneName = scene.Title });
 			}
 		}
 
 		public void RaiseSensorEnabledChanged(string id, bool isEnabled)
 		{
-			this.RaiseSensor(this.sensorEnabledHandler, new StateEventArgs { Name = id, IsOn = isEnabled });
+			this.RaiseSensor(this.sensorEnabledHandler, new StateEventArgs { Id = id, IsEnabled = isEnabled });
 		}
 
 		public void RaiseMotionDetected(string id)
 		{
-			this.RaiseSensor(this.motionHandler, new StateEventArgs { Name = id });
+			this.RaiseSensor(this.motionHandler, new StateEventArgs { Id = id });
 		}
 
 		public void RaiseLightLevelChanged(string id, int level)
 		{
-			this.RaiseSensor(this.lightLevelHandler, new StateEventArgs { Name = id, Level = level });
+			this.RaiseSensor(this.lightLevelHandler, new StateEventArgs { Id = id, LightLevel = level });
 		}
 
 		public void RaiseSensorTemperatureUpdated(string id, double temperature)
 		{
-			this.RaiseSensor(this.sensorTemperatureHandler, new StateEventArgs { Name = id, Temperature = temperature });
+			this.RaiseSensor(this.sensorTemperatureHandler, new StateEventArgs { Id = id, Temperature = temperature });
 		}
 
 		public void RaiseContactUpdated(string id, bool hasContact)
 		{
-			this.RaiseSensor(this.contactHandler, new StateEventArgs { Name = id, IsReachable = hasContact });
+			this.RaiseSensor(this.contactHandler, new StateEventArgs { Id = id, HasContact = hasContact });
 		}
 
 		public void RaiseBatteryLevelUpdated(string id, int level)
 		{
 			if (this.batteryHandler != null)
 			{
-				this.batteryHandler(this, new CodeEventArgs { Code = id, Value = level });
+				this.batteryHandler(this, new CodeEventArgs { Id = id, BatteryLevel = level });
 			}
 		}
 

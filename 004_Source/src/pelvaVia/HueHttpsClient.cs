@@ -406,12 +406,12 @@ namespace pelvaVia
 				{
 					Record record = new Record();
 					record.Id = response.Id;
-					record.Value = response.Metadata.Name;
-					record.Name = deviceResponseService.RId;
+					record.Name = response.Metadata.Name;
+					record.LightId = deviceResponseService.RId;
 					string text = this.GetLightName(deviceResponseService.RId);
 					if (text != null)
 					{
-						record.Value = record.Value + " " + text;
+						record.Name = record.Name + " " + text;
 					}
 					list.Add(record);
 				}
@@ -458,7 +458,7 @@ namespace pelvaVia
 			string rtype;
 			LightInfo result = new LightInfo();
 			result.Id = response.Id;
-			result.Version = response.Metadata.Name;
+			result.Name = response.Metadata.Name;
 			foreach (DeviceResponseService deviceResponseService in response.Services)
 			{
 				if ((rtype = deviceResponseService.RType) != null)
@@ -466,19 +466,19 @@ namespace pelvaVia
 					switch (rtype)
 					{
 					case "motion":
-						result.Name = deviceResponseService.RId;
+						result.MotionId = deviceResponseService.RId;
 						continue;
 					case "light_level":
-						result.Type = deviceResponseService.RId;
+						result.LightLevelId = deviceResponseService.RId;
 						continue;
 					case "temperature":
-						result.Group = deviceResponseService.RId;
+						result.TemperatureId = deviceResponseService.RId;
 						continue;
 					case "device_power":
-						result.Model = deviceResponseService.RId;
+						result.DevicePowerId = deviceResponseService.RId;
 						continue;
 					case "contact":
-						result.Manufacturer = deviceResponseService.RId;
+						result.ContactId = deviceResponseService.RId;
 						continue;
 					}
 				}
@@ -522,7 +522,7 @@ namespace pelvaVia
 			{
 				Id = response.Id,
 				Kind = response.Owner.RType,
-				Value = response.Owner.Rid,
+				GroupRid = response.Owner.Rid,
 				Name = this.GetName(response.Owner.RType, response.Owner.Rid)
 			};
 		}
@@ -546,7 +546,7 @@ namespace pelvaVia
 			Link result = new Link();
 			result.Id = response.Id;
 			result.Title = response.Metadata.Name;
-			result.Url = response.Group.Rid;
+			result.GroupRid = response.Group.Rid;
 			return result;
 		}
 
@@ -569,7 +569,7 @@ namespace pelvaVia
 			Link result = new Link();
 			result.Id = response.Id;
 			result.Title = response.Metadata.Name;
-			result.Url = response.Group.Rid;
+			result.GroupRid = response.Group.Rid;
 			return result;
 		}
 
@@ -586,19 +586,19 @@ namespace pelvaVia
 			}
 			SceneEventArgs item = new SceneEventArgs();
 			item.Id = response.Id;
-			item.IsActive = response.On.On;
+			item.IsOn = response.On.On;
 			if (response.Dimming != null)
 			{
-				item.ColourX = response.Dimming.Brightness;
+				item.Brightness = response.Dimming.Brightness;
 			}
 			if (response.ColourTemperature != null)
 			{
-				item.ColourY = response.ColourTemperature.Mirek;
+				item.Mirek = response.ColourTemperature.Mirek;
 			}
 			if (response.Colour != null)
 			{
-				item.Brightness = response.Colour.Xy.X;
-				item.Temperature = response.Colour.Xy.Y;
+				item.ColourX = response.Colour.Xy.X;
+				item.ColourY = response.Colour.Xy.Y;
 			}
 			return item;
 		}
@@ -640,8 +640,8 @@ namespace pelvaVia
 			}
 			return new StateEventArgs
 			{
-				Name = response.Id,
-				IsOn = response.Enabled
+				Id = response.Id,
+				IsEnabled = response.Enabled
 			};
 		}
 
@@ -668,8 +668,8 @@ namespace pelvaVia
 			StateEventArgs g2 = new StateEventArgs();
 			if (response != null && (response.ContactReport != null && !string.IsNullOrEmpty(response.ContactReport.State)))
 			{
-				g2.Name = response.Id;
-				g2.IsReachable = response.ContactReport.State == "contact";
+				g2.Id = response.Id;
+				g2.HasContact = response.ContactReport.State == "contact";
 			}
 			return g2;
 		}
@@ -689,7 +689,7 @@ namespace pelvaVia
 			if (!string.IsNullOrEmpty(motionLightLevelId))
 			{
 				List<int> list2 = ProcessGetRequest<int, LightLevelResponse>(ProduceRequest(RequestType.Get, "light_level/" + motionLightLevelId, null), ProduceMotionLightLevelItem);
-				g2.Level = ((list2 == null || list2.Count == 0) ? 0 : list2[0]);
+				g2.LightLevel = ((list2 == null || list2.Count == 0) ? 0 : list2[0]);
 			}
 			if (!string.IsNullOrEmpty(motionTemperatureId))
 			{
@@ -701,8 +701,8 @@ namespace pelvaVia
 				List<StateEventArgs> list4 = ProcessGetRequest<StateEventArgs, ContactResponse>(ProduceRequest(RequestType.Get, "contact/" + contactId, null), ProduceContactItem);
 				if (list4 != null && list4.Count > 0)
 				{
-					g2.IsReachable = list4[0].IsReachable;
-					g2.Name = list4[0].Name;
+					g2.HasContact = list4[0].HasContact;
+					g2.Id = list4[0].Id;
 				}
 			}
 			return g2;
@@ -716,9 +716,9 @@ namespace pelvaVia
 			}
 			return new ReadingEventArgs
 			{
-				SensorId = response.Id,
-				Value = response.Dimming.Brightness,
-				IsPresent = response.On.On
+				Id = response.Id,
+				Brightness = response.Dimming.Brightness,
+				IsOn = response.On.On
 			};
 		}
 
@@ -740,8 +740,8 @@ namespace pelvaVia
 			}
 			return new CodeEventArgs
 			{
-				Code = response.Id,
-				Value = response.PowerState.BatteryLevel
+				Id = response.Id,
+				BatteryLevel = response.PowerState.BatteryLevel
 			};
 		}
 

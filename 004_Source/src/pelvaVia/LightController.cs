@@ -110,7 +110,7 @@ namespace pelvaVia
 		{
 			if (e.Id.Equals(this.lightId))
 			{
-				if (e.IsActive)
+				if (e.IsOn)
 				{
 					DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightTurnedOn", "Light Turned On event raised for light [{0}]", new object[] { this.GetDeviceName() });
 					this.GetSplusDevice().LightSwitched(true);
@@ -127,8 +127,8 @@ namespace pelvaVia
 		{
 			if (e.Id.Equals(this.lightId))
 			{
-				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightBrightnessChanged", "Light Brightness Changed event raised for light [{0}] with value {1}", new object[] { this.GetDeviceName(), e.ColourX });
-				this.brightness = (double)e.ColourX / 100;
+				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightBrightnessChanged", "Light Brightness Changed event raised for light [{0}] with value {1}", new object[] { this.GetDeviceName(), e.Brightness });
+				this.brightness = (double)e.Brightness / 100;
 				this.GetSplusDevice().LightBrightnessChanged((ushort)(this.brightness * 65535));
 			}
 		}
@@ -137,9 +137,9 @@ namespace pelvaVia
 		{
 			if (e.Id.Equals(this.lightId))
 			{
-				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightColourChanged", "Light Colour Changed event raised for light [{0}] with values X={1}, Y={2}", new object[] { this.GetDeviceName(), e.Brightness, e.Temperature });
-				double[] numArray = ColourConverter.XyToHsv(e.Brightness, e.Temperature, this.brightness);
-				ushort num = (ushort)Math.Max(2000, Math.Min((double)1000000 / e.ColourY, 6500));
+				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightColourChanged", "Light Colour Changed event raised for light [{0}] with values X={1}, Y={2}", new object[] { this.GetDeviceName(), e.ColourX, e.ColourY });
+				double[] numArray = ColourConverter.XyToHsv(e.ColourX, e.ColourY, this.brightness);
+				ushort num = (ushort)Math.Max(2000, Math.Min((double)1000000 / e.Mirek, 6500));
 				ushort num1 = (ushort)((numArray[0] / 360) * 65535);
 				ushort num2 = (ushort)(numArray[1] * 65535);
 				this.GetSplusDevice().LightColourChanged(num, num1, num2);
@@ -150,8 +150,8 @@ namespace pelvaVia
 		{
 			if (e.Id.Equals(this.lightId))
 			{
-				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightTempChanged", "Light Colour Changed event raised for light [{0}] with value {1}", new object[] { this.GetDeviceName(), e.ColourY });
-				this.GetSplusDevice().LightTempChanged((ushort)Math.Max(2000, Math.Min((double)1000000 / e.ColourY, 6500)));
+				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightTempChanged", "Light Colour Changed event raised for light [{0}] with value {1}", new object[] { this.GetDeviceName(), e.Mirek });
+				this.GetSplusDevice().LightTempChanged((ushort)Math.Max(2000, Math.Min((double)1000000 / e.Mirek, 6500)));
 			}
 		}
 	}

@@ -42,7 +42,7 @@ namespace pelvaVia
         {
             NamedItem device;
             device = NamedItems.Find(x => x.Name.ToLower().Trim() == name.ToLower().Trim());
-            if (device != null) return device.Value;
+            if (device != null) return device.GroupRid;
             return null;
         }
     }

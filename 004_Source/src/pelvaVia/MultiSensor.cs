@@ -92,7 +92,7 @@ namespace pelvaVia
         //Event handlers - Update the SIMPL+ Variables too
         public void OnMotionDetected(object sender, StateEventArgs e)
         {
-            if (e.Name.Equals(motionId))
+            if (e.Id.Equals(motionId))
             {//It's my id
                 GetSplusDevice().MotionSensorTriggered();
                 DiagnosticLog.Debug(GetBridge().debugEnabled, GetLogSource(), "OnMotionDetected", "Motion Detected event raised for sensor [{0}]", GetDeviceName());
@@ -100,23 +100,23 @@ namespace pelvaVia
         }
         public void OnSensorEnabled(object sender, StateEventArgs e)
         {
-            if (e.Name.Equals(motionId))
+            if (e.Id.Equals(motionId))
             {//It's my id
-                GetSplusDevice().SensorIsEnabled(e.IsOn);
+                GetSplusDevice().SensorIsEnabled(e.IsEnabled);
                 DiagnosticLog.Debug(GetBridge().debugEnabled, GetLogSource(), "OnSensorIsEnabled", "Sensor Is Enabled event raised for sensor [{0}]", GetDeviceName());
             }
         }
         public void OnLightLevelChanged(object sender, StateEventArgs e)
         {
-            if (e.Name.Equals(lightLevelId))
+            if (e.Id.Equals(lightLevelId))
             {//It's my id
-                GetSplusDevice().LightLevelChanged((ushort)Math.Min(ushort.MaxValue, Math.Max(ushort.MinValue, e.Level)));
+                GetSplusDevice().LightLevelChanged((ushort)Math.Min(ushort.MaxValue, Math.Max(ushort.MinValue, e.LightLevel)));
                 DiagnosticLog.Debug(GetBridge().debugEnabled, GetLogSource(), "OnLightLevelChanged", "On Light Level Changed event raised for sensor [{0}]", GetDeviceName());
             }
         }
         public void OnTemperatureChanged(object sender, StateEventArgs e)
         {
-            if (e.Name.Equals(temperatureId))
+            if (e.Id.Equals(temperatureId))
             {//It's my id
                 GetSplusDevice().SensorTempUpdated((ushort)Math.Min(ushort.MaxValue, Math.Max(ushort.MinValue, e.Temperature)));
                 DiagnosticLog.Debug(GetBridge().debugEnabled, GetLogSource(), "OnSensorTempUpdate", "On Sensor Temp Update event raised for sensor [{0}]", GetDeviceName());
@@ -124,9 +124,9 @@ namespace pelvaVia
         }
         public void OnContactChanged(object sender, StateEventArgs e)
         {
-            if (e.Name.Equals(contactId))
+            if (e.Id.Equals(contactId))
             {//It's my id
-                GetSplusDevice().SensorContactUpdated(e.IsReachable);
+                GetSplusDevice().SensorContactUpdated(e.HasContact);
                 DiagnosticLog.Debug(GetBridge().debugEnabled, GetLogSource(), "OnContactUpdate", "On Contact Update event raised for sensor [{0}]", GetDeviceName());
             }
         }
