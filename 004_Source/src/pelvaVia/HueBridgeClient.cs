@@ -109,11 +109,11 @@ namespace pelvaVia
 				return;
 			}
 			LookupCache lookups = new LookupCache();
-			lookups.Records = this.http.GetLights();
-			lookups.LightInfos = this.http.GetDeviceSensors();
-			lookups.NamedItems = this.http.GetGroupOwnerships();
-			lookups.Links = this.http.GetScenes();
-			lookups.Aliases = this.http.GetSmartScenes();
+			lookups.Lights = this.http.GetLights();
+			lookups.Sensors = this.http.GetDeviceSensors();
+			lookups.GroupedLights = this.http.GetGroupOwnerships();
+			lookups.Scenes = this.http.GetScenes();
+			lookups.SmartScenes = this.http.GetSmartScenes();
 			this.cache = lookups;
 			if (BridgeRegistry.GetBridge(address) != this)
 			{
@@ -127,7 +127,7 @@ namespace pelvaVia
 			this.listener.Controller = this;
 			CrestronInvoke.BeginInvoke(new CrestronSharpHelperDelegate(this.listener.Listen), null);
 			this.connected = true;
-			DiagnosticLog.Info(logSource, "Connect", "Connected to bridge [{0}]: {1} lights, {2} sensors, {3} groups, {4} scenes, {5} smart scenes", new object[] { address, lookups.Records.Count, lookups.LightInfos.Count, lookups.NamedItems.Count, lookups.Links.Count, lookups.Aliases.Count });
+			DiagnosticLog.Info(logSource, "Connect", "Connected to bridge [{0}]: {1} lights, {2} sensors, {3} groups, {4} scenes, {5} smart scenes", new object[] { address, lookups.Lights.Count, lookups.Sensors.Count, lookups.GroupedLights.Count, lookups.Scenes.Count, lookups.SmartScenes.Count });
 		}
 
 		/// <summary>
@@ -168,7 +168,7 @@ namespace pelvaVia
 		#region LOOKUPS
 		public bool TryGetLight(string name, out string description, out string lightId)
 		{
-			Record record = this.cache.Records.Find(x => x.Name.ToLower().Trim() == name.ToLower().Trim());
+			Record record = this.cache.Lights.Find(x => x.Name.ToLower().Trim() == name.ToLower().Trim());
 			if (record != null)
 			{
 				description = record.Name;
@@ -182,7 +182,7 @@ namespace pelvaVia
 
 		public bool TryGetSensor(string name, out string description, out string motionId, out string lightLevelId, out string temperatureId, out string devicePowerId, out string contactId)
 		{
-			LightInfo sensor = this.cache.LightInfos.Find(x => x.Name.ToLower().Trim() == name.ToLower().Trim());
+			LightInfo sensor = this.cache.Sensors.Find(x => x.Name.ToLower().Trim() == name.ToLower().Trim());
 			if (sensor == null)
 			{
 				description = motionId = lightLevelId = temperatureId = devicePowerId = contactId = null;
@@ -204,22 +204,22 @@ namespace pelvaVia
 
 		public string GetGroupRidByName(string name)
 		{
-			return this.cache.FindValueByName(name);
+			return this.cache.FindGroupRidByName(name);
 		}
 
 		public List<Link> GetScenesByGroupRid(string groupRid)
 		{
-			return this.cache.Links.FindAll(x => x.GroupRid == groupRid);
+			return this.cache.Scenes.FindAll(x => x.GroupRid == groupRid);
 		}
 
 		public List<Link> GetSmartScenesByGroupRid(string groupRid)
 		{
-			return this.cache.Aliases.FindAll(x => x.GroupRid == groupRid);
+			return this.cache.SmartScenes.FindAll(x => x.GroupRid == groupRid);
 		}
 
 		private bool IsGroupedLight(string id)
 		{
-			return this.cache.NamedItems.Exists(x => x.Id == id);
+			return this.cache.GroupedLights.Exists(x => x.Id == id);
 		}
 		#endregion
 
@@ -412,7 +412,7 @@ namespace pelvaVia
 
 		public void RaiseGroupSceneChanged(string sceneId)
 		{
-			Link scene = this.cache.Links.Find(x => x.Id == sceneId);
+			Link scene = this.cache.Scenes.Find(x => x.Id == sceneId);
 			if (scene != null)
 			{
 				this.RaiseGroup(this.groupSceneHandler, new ReadingEventArgs { Id = scene.GroupRid, SceneName = scene.Title });

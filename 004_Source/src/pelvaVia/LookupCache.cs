@@ -5,19 +5,19 @@ namespace pelvaVia
 
     internal sealed class LookupCache
     {
-        internal List<Record> Records;
-        internal List<LightInfo> LightInfos;
-        internal List<NamedItem> NamedItems;
-        internal List<Link> Links;
-        internal List<Link> Aliases;
+        internal List<Record> Lights;
+        internal List<LightInfo> Sensors;
+        internal List<NamedItem> GroupedLights;
+        internal List<Link> Scenes;
+        internal List<Link> SmartScenes;
 
         public LookupCache()
         {
-            this.Records = new List<Record>();
-            this.LightInfos = new List<LightInfo>();
-            this.NamedItems = new List<NamedItem>();
-            this.Links = new List<Link>();
-            this.Aliases = new List<Link>();
+            this.Lights = new List<Record>();
+            this.Sensors = new List<LightInfo>();
+            this.GroupedLights = new List<NamedItem>();
+            this.Scenes = new List<Link>();
+            this.SmartScenes = new List<Link>();
         }
 
         // <summary>
@@ -28,20 +28,20 @@ namespace pelvaVia
         internal string FindIdByName(string name)
         {
             NamedItem device;
-            device = NamedItems.Find(x => x.Name.ToLower().Trim() == name.ToLower().Trim());
+            device = GroupedLights.Find(x => x.Name.ToLower().Trim() == name.ToLower().Trim());
             if (device != null) return device.Id;
             return null;
         }
 
         // <summary>
-        // Returns the value of a resource matching a particular name
+        // Returns the group rid of a resource matching a particular name
         // </summary>
         // <param name="name">Name</param>
-        // <returns>Value</returns>
-        internal string FindValueByName(string name)
+        // <returns>Group rid</returns>
+        internal string FindGroupRidByName(string name)
         {
             NamedItem device;
-            device = NamedItems.Find(x => x.Name.ToLower().Trim() == name.ToLower().Trim());
+            device = GroupedLights.Find(x => x.Name.ToLower().Trim() == name.ToLower().Trim());
             if (device != null) return device.GroupRid;
             return null;
         }
