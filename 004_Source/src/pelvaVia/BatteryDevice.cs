@@ -20,7 +20,7 @@ namespace pelvaVia
         {
             GetBridge().SetBatteryHandler(GetBridge().GetBatteryHandler() + new HueBridgeClient.BatteryEventHandler(OnBatteryLevelChanged));
         }
-        public override void Execute()
+        public override void RequestState()
         {
             if (deviceId != null)
             {

@@ -85,10 +85,10 @@ namespace pelvaVia
     {
         void SwitchOn();
         void SwitchOff();
-        void SetBrightness(ushort level);
-        void SetColourTemp(ushort temperature);
-        void SetColour(ushort red, ushort green, ushort blue);
-        void SetHueSaturation(ushort hue, ushort saturation);
+        void SetTransitionTime(ushort duration);
+        void SetBrightness(ushort brightness);
+        void SetColour(ushort brightness, ushort hue, ushort saturation);
+        void SetColourTemp(ushort brightness, ushort kelvin);
     }
 
     // ##########################################################################
@@ -197,8 +197,8 @@ namespace pelvaVia
     // ##########################################################################
     internal interface IBridgeListener
     {
-        void HandleRefresh();
-        void HandleReset();
+        void SwitchOn();
+        void SwitchOff();
     }
 
     // ##########################################################################

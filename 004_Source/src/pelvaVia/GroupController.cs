@@ -155,16 +155,14 @@ namespace pelvaVia
 			this.groupRid = this.bridge.GetGroupRidByName(this.groupName);
 			this.RegisterHandlersOnce();
 			List<Link> list = this.bridge.GetScenesByGroupRid(this.groupRid);
-			List<Link> list1 = list;
-			list1.Sort((Link first, Link second) => first.Title.CompareTo(second.Title));
+			list.Sort((Link first, Link second) => first.Title.CompareTo(second.Title));
 			this.scenes = list;
 			for (int i = 1; i <= this.scenes.Count; i++)
 			{
 				this.splusGroup.SetSceneName(i, this.scenes[i - 1].Title);
 			}
 			List<Link> list2 = this.bridge.GetSmartScenesByGroupRid(this.groupRid);
-			List<Link> list3 = list2;
-			list3.Sort((Link first, Link second) => first.Title.CompareTo(second.Title));
+			list2.Sort((Link first, Link second) => first.Title.CompareTo(second.Title));
 			this.smartScenes = list2;
 			for (int j = 1; j <= this.smartScenes.Count; j++)
 			{
@@ -216,34 +214,34 @@ namespace pelvaVia
 
 		public void SetTransitionTime(ushort value)
 		{
-			this.transitionTime = (int)value * 100;
+			this.transitionTime = value * 100;
 		}
 
 		public void SetBrightness(ushort value)
 		{
 			if (this.groupId != null)
 			{
-				this.bridge.SetGroupBrightness(this.groupId, (int)value, this.transitionTime);
+				this.bridge.SetGroupBrightness(this.groupId, value, this.transitionTime);
 			}
 		}
 
-		public void SetHsvTransition(ushort hue, ushort saturation, ushort value)
+		public void SetColour(ushort brightness, ushort hue, ushort saturation)
 		{
 			if (this.groupId != null)
 			{
-				this.bridge.SetGroupColour(this.groupId, (int)hue, (int)saturation, (int)value, this.transitionTime);
+				this.bridge.SetGroupColour(this.groupId, brightness, hue, saturation, this.transitionTime);
 			}
 		}
 
-		public void SetBrightnessHueTransition(ushort first, ushort second)
+		public void SetColourTemp(ushort brightness, ushort kelvin)
 		{
 			if (this.groupId != null)
 			{
-				this.bridge.SetGroupColourTemp(this.groupId, (int)first, (int)second, this.transitionTime);
+				this.bridge.SetGroupColourTemp(this.groupId, brightness, kelvin, this.transitionTime);
 			}
 		}
 
-		public void StartDimming()
+		public void SwitchOn()
 		{
 			if (this.groupId != null)
 			{
@@ -251,7 +249,7 @@ namespace pelvaVia
 			}
 		}
 
-		public void StopDimming()
+		public void SwitchOff()
 		{
 			if (this.groupId != null)
 			{
@@ -259,13 +257,13 @@ namespace pelvaVia
 			}
 		}
 
-		public void RecallScene(string sceneName, bool activate)
+		public void RecallScene(string sceneName, bool dynamic)
 		{
 			if (this.groupId != null)
 			{
 				try
 				{
-					this.bridge.RecallScene(this.scenes.Find((Link scene) => scene.Title.ToLower().Trim() == sceneName.ToLower().Trim()).Id, activate, this.transitionTime);
+					this.bridge.RecallScene(this.scenes.Find((Link scene) => scene.Title.ToLower().Trim() == sceneName.ToLower().Trim()).Id, dynamic, this.transitionTime);
 				}
 				catch (Exception)
 				{
@@ -274,12 +272,12 @@ namespace pelvaVia
 			}
 		}
 
-		public void RecallSceneByIndex(int index, bool activate)
+		public void RecallSceneByIndex(int index, bool dynamic)
 		{
 			if (index >= 1 && index <= this.scenes.Count)
 			{
 				Link scene = this.scenes[index - 1];
-				this.bridge.RecallScene(scene.Id, activate, this.transitionTime);
+				this.bridge.RecallScene(scene.Id, dynamic, this.transitionTime);
 			}
 		}
 
@@ -289,9 +287,7 @@ namespace pelvaVia
 			{
 				try
 				{
-					List<Link> links = this.smartScenes;
-					Predicate<Link> predicate = (Link scene) => scene.Title.ToLower().Trim() == sceneName.ToLower().Trim();
-					this.bridge.RecallSmartScene(links.Find(predicate).Id);
+					this.bridge.RecallSmartScene(this.smartScenes.Find((Link scene) => scene.Title.ToLower().Trim() == sceneName.ToLower().Trim()).Id);
 				}
 				catch (Exception)
 				{

@@ -22,7 +22,7 @@ namespace pelvaVia
             SetDeviceName(name);
         }
         protected string Description;
-        public virtual bool ValidateBridgeId(string id)
+        public virtual bool Refresh(string id)
         {
             SetBridgeId(id);
             SetBridge(BridgeRegistry.GetBridge(GetBridgeId()));
@@ -38,7 +38,7 @@ namespace pelvaVia
             return true;        }
         private bool initialised;
         private string bridgeId;
-        public abstract void Execute();
+        public abstract void RequestState();
         private string deviceName;
         private HueBridgeClient bridge;
         private string logSource;

@@ -21,9 +21,9 @@ namespace pelvaVia
 			base.Initialise(device, deviceName);
 		}
 
-		public override bool ValidateBridgeId(string bridgeId)
+		public override bool Refresh(string bridgeId)
 		{
-			if (base.ValidateBridgeId(bridgeId))
+			if (base.Refresh(bridgeId))
 			{
 				if (this.GetBridge().TryGetLight(this.GetDeviceName(), out this.Description, out this.lightId))
 				{
@@ -43,7 +43,7 @@ namespace pelvaVia
 			this.GetBridge().SetLightTemperatureHandler((HueBridgeClient.LightEventHandler)Delegate.Combine(this.GetBridge().GetLightTemperatureHandler(), new HueBridgeClient.LightEventHandler(this.OnLightTempChanged)));
 		}
 
-		public override void Execute()
+		public override void RequestState()
 		{
 			if (this.lightId != null)
 			{
@@ -61,32 +61,32 @@ namespace pelvaVia
 			this.OnLightTempChanged(null, state);
 		}
 
+		public void SetTransitionTime(ushort value)
+		{
+			this.transitionTime = value * 100;
+		}
+
 		public void SetBrightness(ushort value)
 		{
-			this.transitionTime = (int)value * 100;
-		}
-
-		public void SetColourTemp(ushort value)
-		{
 			if (this.lightId != null)
 			{
-				this.GetBridge().SetLightBrightness(this.lightId, (int)value, this.transitionTime);
+				this.GetBridge().SetLightBrightness(this.lightId, value, this.transitionTime);
 			}
 		}
 
-		public void SetColour(ushort hue, ushort saturation, ushort value)
+		public void SetColour(ushort brightness, ushort hue, ushort saturation)
 		{
 			if (this.lightId != null)
 			{
-				this.GetBridge().SetLightColour(this.lightId, (int)hue, (int)saturation, (int)value, this.transitionTime);
+				this.GetBridge().SetLightColour(this.lightId, brightness, hue, saturation, this.transitionTime);
 			}
 		}
 
-		public void SetHueSaturation(ushort hue, ushort saturation)
+		public void SetColourTemp(ushort brightness, ushort kelvin)
 		{
 			if (this.lightId != null)
 			{
-				this.GetBridge().SetLightColourTemp(this.lightId, (int)hue, (int)saturation, this.transitionTime);
+				this.GetBridge().SetLightColourTemp(this.lightId, brightness, kelvin, this.transitionTime);
 			}
 		}
 
@@ -128,7 +128,7 @@ namespace pelvaVia
 			if (e.Id.Equals(this.lightId))
 			{
 				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightBrightnessChanged", "Light Brightness Changed event raised for light [{0}] with value {1}", new object[] { this.GetDeviceName(), e.Brightness });
-				this.brightness = (double)e.Brightness / 100;
+				this.brightness = e.Brightness / 100;
 				this.GetSplusDevice().LightBrightnessChanged((ushort)(this.brightness * 65535));
 			}
 		}
@@ -138,11 +138,11 @@ namespace pelvaVia
 			if (e.Id.Equals(this.lightId))
 			{
 				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightColourChanged", "Light Colour Changed event raised for light [{0}] with values X={1}, Y={2}", new object[] { this.GetDeviceName(), e.ColourX, e.ColourY });
-				double[] numArray = ColourConverter.XyToHsv(e.ColourX, e.ColourY, this.brightness);
-				ushort num = (ushort)Math.Max(2000, Math.Min((double)1000000 / e.Mirek, 6500));
-				ushort num1 = (ushort)((numArray[0] / 360) * 65535);
-				ushort num2 = (ushort)(numArray[1] * 65535);
-				this.GetSplusDevice().LightColourChanged(num, num1, num2);
+				double[] hsv = ColourConverter.XyToHsv(e.ColourX, e.ColourY, this.brightness);
+				ushort tempK = (ushort)Math.Max(2000, Math.Min(1000000 / e.Mirek, 6500));
+				ushort hue = (ushort)((hsv[0] / 360) * 65535);
+				ushort saturation = (ushort)(hsv[1] * 65535);
+				this.GetSplusDevice().LightColourChanged(tempK, hue, saturation);
 			}
 		}
 
@@ -151,7 +151,7 @@ namespace pelvaVia
 			if (e.Id.Equals(this.lightId))
 			{
 				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightTempChanged", "Light Colour Changed event raised for light [{0}] with value {1}", new object[] { this.GetDeviceName(), e.Mirek });
-				this.GetSplusDevice().LightTempChanged((ushort)Math.Max(2000, Math.Min((double)1000000 / e.Mirek, 6500)));
+				this.GetSplusDevice().LightTempChanged((ushort)Math.Max(2000, Math.Min(1000000 / e.Mirek, 6500)));
 			}
 		}
 	}

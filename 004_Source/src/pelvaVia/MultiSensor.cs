@@ -24,9 +24,9 @@ namespace pelvaVia
             //Call the Base Object's (common functions for all devices) Initialiser
             base.Initialise(SIMPLSHARPDEVICE, DEVICEID);
         }
-        public override bool ValidateBridgeId(string hbID)
+        public override bool Refresh(string bridgeId)
         {
-            if (base.ValidateBridgeId(hbID))
+            if (base.Refresh(bridgeId))
             {
                 if (GetBridge().TryGetSensor(GetDeviceName(), out Description, out motionId, out lightLevelId, out temperatureId, out deviceId, out contactId))
                 {
@@ -51,9 +51,9 @@ namespace pelvaVia
             GetBridge().SetContactHandler(GetBridge().GetContactHandler() + new HueBridgeClient.SensorEventHandler(OnContactChanged));
         }
 
-        public override void Execute()
+        public override void RequestState()
         {
-            base.Execute();
+            base.RequestState();
             if (String.IsNullOrEmpty(motionId) && String.IsNullOrEmpty(lightLevelId) && String.IsNullOrEmpty(temperatureId) && String.IsNullOrEmpty(contactId))
             {
                 DiagnosticLog.Error(GetLogSource(), "GetState", "This device has no ID yet - Check the bridge has been initialised");
@@ -74,7 +74,7 @@ namespace pelvaVia
             OnContactChanged(null, cached);
         }
         //Switches the sensor on
-        public void HandleRefresh()
+        public void SwitchOn()
         {
             if (motionId != null)
             {
@@ -82,7 +82,7 @@ namespace pelvaVia
             }
         }
         //Switches the sensor off
-        public void HandleReset()
+        public void SwitchOff()
         {
             if (motionId != null)
             {

@@ -29,7 +29,7 @@ namespace Zenvatix.SimplSharp.PhilipsHue.SPlus
 
         public ushort Refresh(SimplSharpString parentBridgeId)
         {
-            if (device.ValidateBridgeId(parentBridgeId.ToString()))
+            if (device.Refresh(parentBridgeId.ToString()))
             {
                 GetState();
                 return 1;
@@ -40,7 +40,7 @@ namespace Zenvatix.SimplSharp.PhilipsHue.SPlus
 
         public void GetState()
         {
-            device.Execute();
+            device.RequestState();
         }
 
         #region Light Subscribers / Send functions
@@ -64,7 +64,7 @@ namespace Zenvatix.SimplSharp.PhilipsHue.SPlus
         {
             if (deviceType == 0)
             {
-                ((pelvaVia.IDeviceControl)device).SetBrightness(duration);
+                ((pelvaVia.IDeviceControl)device).SetTransitionTime(duration);
             }
         }
 
@@ -72,7 +72,7 @@ namespace Zenvatix.SimplSharp.PhilipsHue.SPlus
         {
             if (deviceType == 0)
             {
-                ((pelvaVia.IDeviceControl)device).SetColourTemp(brightness);
+                ((pelvaVia.IDeviceControl)device).SetBrightness(brightness);
             }
         }
 
@@ -88,7 +88,7 @@ namespace Zenvatix.SimplSharp.PhilipsHue.SPlus
         {
             if (deviceType == 0)
             {
-                ((pelvaVia.IDeviceControl)device).SetHueSaturation(brightness, tempK);
+                ((pelvaVia.IDeviceControl)device).SetColourTemp(brightness, tempK);
             }
         }
 
@@ -160,7 +160,7 @@ namespace Zenvatix.SimplSharp.PhilipsHue.SPlus
         {
             if (deviceType == 2)
             {
-                ((pelvaVia.IBridgeListener)device).HandleRefresh();
+                ((pelvaVia.IBridgeListener)device).SwitchOn();
             }
         }
 
@@ -168,7 +168,7 @@ namespace Zenvatix.SimplSharp.PhilipsHue.SPlus
         {
             if (deviceType == 2)
             {
-                ((pelvaVia.IBridgeListener)device).HandleReset();
+                ((pelvaVia.IBridgeListener)device).SwitchOff();
             }
         }
 

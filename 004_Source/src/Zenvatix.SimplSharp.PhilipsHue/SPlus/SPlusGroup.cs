@@ -4,7 +4,7 @@ namespace Zenvatix.SimplSharp.PhilipsHue.SPlus
 {
     public class SPlusGroup
     {
-        pelvaVia.GroupController ultaGroup = new pelvaVia.GroupController();
+        pelvaVia.GroupController group = new pelvaVia.GroupController();
 
         public SPlusGroup()
         {
@@ -12,12 +12,12 @@ namespace Zenvatix.SimplSharp.PhilipsHue.SPlus
 
         public void Initialise(SimplSharpString groupName)
         {
-            ultaGroup.Initialise(this, groupName.ToString());
+            group.Initialise(this, groupName.ToString());
         }
 
         public ushort Refresh(SimplSharpString parentBridgeId)
         {
-            if (ultaGroup.Refresh(parentBridgeId.ToString()))
+            if (group.Refresh(parentBridgeId.ToString()))
             {
                 GetState();
                 return 1;
@@ -27,49 +27,47 @@ namespace Zenvatix.SimplSharp.PhilipsHue.SPlus
         }
         public void GetState()
         {
-            ultaGroup.RequestState();
+            group.RequestState();
         }
         public void SetDurationTime(ushort duration)
         {
-            ultaGroup.SetTransitionTime(duration);
+            group.SetTransitionTime(duration);
         }
         public void SetBrightness(ushort brightness)
         {
-            ultaGroup.SetBrightness(brightness);
+            group.SetBrightness(brightness);
         }
         public void SetColour(ushort brightness, ushort hue, ushort saturation)
         {
-            ultaGroup.SetHsvTransition(brightness, hue, saturation);
+            group.SetColour(brightness, hue, saturation);
         }
         public void SetColourTempK(ushort brightness, ushort tempK)
         {
-            ultaGroup.SetBrightnessHueTransition(brightness, tempK);
+            group.SetColourTemp(brightness, tempK);
         }
         public void SetOn()
         {
-            ultaGroup.StartDimming();
+            group.SwitchOn();
         }
         public void SetOff()
         {
-            ultaGroup.StopDimming();
+            group.SwitchOff();
         }
         public void SetScene(SimplSharpString sceneName, ushort dynamic)
         {
-            bool d = (dynamic == 1) ? true : false;
-            ultaGroup.RecallScene(sceneName.ToString(), d);
+            group.RecallScene(sceneName.ToString(), dynamic == 1);
         }
         public void SetSceneByIndex(ushort sceneNum, ushort dynamic)
         {
-            bool d = (dynamic == 1) ? true : false;
-            ultaGroup.RecallSceneByIndex((int)sceneNum, d);
+            group.RecallSceneByIndex(sceneNum, dynamic == 1);
         }
         public void SetSmartScene(SimplSharpString sceneName)
         {
-            ultaGroup.RecallSmartScene(sceneName.ToString());
+            group.RecallSmartScene(sceneName.ToString());
         }
         public void SetSmartSceneByIndex(ushort sceneNum)
         {
-            ultaGroup.RecallSmartSceneByIndex((int)sceneNum);
+            group.RecallSmartSceneByIndex(sceneNum);
         }
 
         // Events to connect to Splus
