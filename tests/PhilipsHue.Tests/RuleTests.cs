@@ -61,7 +61,7 @@ namespace PhilipsHue.Tests
 
 		private static HueHttpsClient Client(Rig rig)
 		{
-			return new HueHttpsClient { BridgeAddress = rig.Address, Options = new HueBridgeClient() };
+			return new HueHttpsClient { BridgeAddress = rig.Address, Controller = new HueBridgeClient() };
 		}
 
 		[Fact]

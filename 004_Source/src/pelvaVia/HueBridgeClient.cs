@@ -100,7 +100,7 @@ namespace pelvaVia
 			}
 			this.http = new HueHttpsClient();
 			this.http.BridgeAddress = address;
-			this.http.Options = this;
+			this.http.Controller = this;
 			UserCache.SetCacheFile(Path.Combine(InitialParametersClass.ProgramDirectory, "hue.cache"));
 			string userName = UserCache.GetUserName(this.http);
 			if (string.IsNullOrEmpty(userName))

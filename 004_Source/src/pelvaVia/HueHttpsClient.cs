@@ -21,7 +21,7 @@ namespace pelvaVia
 		public String BridgeAddress;
 		private String applicationKey;
 		private HttpsHeader applicationKeyHeader;
-		public HueBridgeClient Options;
+		public HueBridgeClient Controller;
 		private HttpsClient client;
 		private JsonSerializerSettings serializerSettings;
 		#endregion
@@ -70,13 +70,12 @@ namespace pelvaVia
 			{
 				try
 				{
-					string content2 = content;
-					JsonSerializerSettings obj = new JsonSerializerSettings();
-					obj.MissingMemberHandling = MissingMemberHandling.Ignore;
-					obj.NullValueHandling = NullValueHandling.Ignore;
-					CreateUserResponseErrorWrapper[] array = JsonConvert.DeserializeObject<CreateUserResponseErrorWrapper[]>(content2, obj);
-					code = array[0].Error.Type;
-					description = array[0].Error.Description;
+					JsonSerializerSettings settings = new JsonSerializerSettings();
+					settings.MissingMemberHandling = MissingMemberHandling.Ignore;
+					settings.NullValueHandling = NullValueHandling.Ignore;
+					CreateUserResponseErrorWrapper[] errors = JsonConvert.DeserializeObject<CreateUserResponseErrorWrapper[]>(content, settings);
+					code = errors[0].Error.Type;
+					description = errors[0].Error.Description;
 				}
 				catch (Exception ex)
 				{
@@ -96,29 +95,29 @@ namespace pelvaVia
 			this.applicationKeyHeader = new HttpsHeader("hue-application-key", apiKey);
 		}
 
-		private HttpsClientRequest ProduceRequest(RequestType requestType, string requestTitle, string endpoint, params object[] endpointParameters)
+		private HttpsClientRequest ProduceRequest(RequestType requestType, string resource, string content, params object[] contentParameters)
 		{
-			return this.ProduceRequest(requestType, requestTitle, string.Format(endpoint, endpointParameters));
+			return this.ProduceRequest(requestType, resource, string.Format(content, contentParameters));
 		}
 
-		private HttpsClientRequest ProduceRequest(RequestType requestType, string requestTitle, string endpoint)
+		private HttpsClientRequest ProduceRequest(RequestType requestType, string resource, string content)
 		{
 			HttpsClientRequest request = new HttpsClientRequest();
-			request.Url = new Crestron.SimplSharp.Net.Http.UrlParser(this.BuildUrl(requestTitle));
+			request.Url = new Crestron.SimplSharp.Net.Http.UrlParser(this.BuildUrl(resource));
 			request.Header.AddHeader(applicationKeyHeader);
 			request.RequestType = requestType;
-			if (endpoint != null)
+			if (content != null)
 			{
-				request.ContentString = endpoint;
+				request.ContentString = content;
 			}
 			return request;
 		}
 
 		private List<T> ProcessGetRequest<T, R>(HttpsClientRequest request, ItemSelector<T, R> produceItem, ItemFilter<R> selectItem)
 		{
-			string title = "ProcessGetRequest";
+			string method = "ProcessGetRequest";
 			List<T> list = new List<T>();
-			DiagnosticLog.Debug(this.Options.debugEnabled, "PhilipsHue/HueHttpsClient", title, "Sending... {0}", new object[]
+			DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/HueHttpsClient", method, "Sending... {0}", new object[]
 			{
 				request.Url
 			});
@@ -130,14 +129,14 @@ namespace pelvaVia
 					ApiResponse<R> apiResponse = null;
 					try
 					{
-						JsonSerializerSettings obj = new JsonSerializerSettings();
-						obj.MissingMemberHandling = MissingMemberHandling.Ignore;
-						obj.NullValueHandling = NullValueHandling.Ignore;
-						apiResponse = JsonConvert.DeserializeObject<ApiResponse<R>>(httpsClientResponse.ContentString, obj);
+						JsonSerializerSettings settings = new JsonSerializerSettings();
+						settings.MissingMemberHandling = MissingMemberHandling.Ignore;
+						settings.NullValueHandling = NullValueHandling.Ignore;
+						apiResponse = JsonConvert.DeserializeObject<ApiResponse<R>>(httpsClientResponse.ContentString, settings);
 					}
 					catch (Exception ex)
 					{
-						DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Deserialise failed - {0}. Serialised item - {1}", new object[]
+						DiagnosticLog.Error("PhilipsHue/HueHttpsClient", method, "Deserialise failed - {0}. Serialised item - {1}", new object[]
 						{
 							ex.Message,
 							httpsClientResponse.ContentString
@@ -175,14 +174,13 @@ namespace pelvaVia
 					string text = "";
 					if (!string.IsNullOrEmpty(httpsClientResponse.ContentString))
 					{
-						string contentString2 = httpsClientResponse.ContentString;
-						JsonSerializerSettings obj2 = new JsonSerializerSettings();
-						obj2.MissingMemberHandling = MissingMemberHandling.Ignore;
-						obj2.NullValueHandling = NullValueHandling.Ignore;
-						ApiResponse<R> apiResponse2 = JsonConvert.DeserializeObject<ApiResponse<R>>(contentString2, obj2);
-						text = apiResponse2.Errors[0].Description;
+						JsonSerializerSettings settings = new JsonSerializerSettings();
+						settings.MissingMemberHandling = MissingMemberHandling.Ignore;
+						settings.NullValueHandling = NullValueHandling.Ignore;
+						ApiResponse<R> errorResponse = JsonConvert.DeserializeObject<ApiResponse<R>>(httpsClientResponse.ContentString, settings);
+						text = errorResponse.Errors[0].Description;
 					}
-					DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Response code: {0} Content string: {1}", new object[]
+					DiagnosticLog.Error("PhilipsHue/HueHttpsClient", method, "Response code: {0} Content string: {1}", new object[]
 					{
 						httpsClientResponse.Code,
 						text
@@ -191,7 +189,7 @@ namespace pelvaVia
 			}
 			catch (Exception ex2)
 			{
-				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Failure: {0}", new object[]
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", method, "Failure: {0}", new object[]
 				{
 					ex2.Message
 				});
@@ -201,9 +199,9 @@ namespace pelvaVia
 
 		private List<T> ProcessGetRequestList<T, R>(HttpsClientRequest request, ItemSelector<List<T>, R> produceItem, ItemFilter<R> selectItem)
 		{
-			string title = "ProcessGetRequestList";
+			string method = "ProcessGetRequestList";
 			List<T> list = new List<T>();
-			DiagnosticLog.Debug(this.Options.debugEnabled, "PhilipsHue/HueHttpsClient", title, "Sending... {0}", new object[]
+			DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/HueHttpsClient", method, "Sending... {0}", new object[]
 			{
 				request.Url
 			});
@@ -214,7 +212,7 @@ namespace pelvaVia
 			}
 			catch (Exception ex)
 			{
-				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Failure: {0}", new object[]
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", method, "Failure: {0}", new object[]
 				{
 					ex.Message
 				});
@@ -225,14 +223,14 @@ namespace pelvaVia
 				ApiResponse<R> apiResponse = null;
 				try
 				{
-					JsonSerializerSettings obj = new JsonSerializerSettings();
-					obj.MissingMemberHandling = MissingMemberHandling.Ignore;
-					obj.NullValueHandling = NullValueHandling.Ignore;
-					apiResponse = JsonConvert.DeserializeObject<ApiResponse<R>>(httpsClientResponse.ContentString, obj);
+					JsonSerializerSettings settings = new JsonSerializerSettings();
+					settings.MissingMemberHandling = MissingMemberHandling.Ignore;
+					settings.NullValueHandling = NullValueHandling.Ignore;
+					apiResponse = JsonConvert.DeserializeObject<ApiResponse<R>>(httpsClientResponse.ContentString, settings);
 				}
 				catch (Exception ex2)
 				{
-					DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Deserialise failed - {0}. Serialised item - {1}", new object[]
+					DiagnosticLog.Error("PhilipsHue/HueHttpsClient", method, "Deserialise failed - {0}. Serialised item - {1}", new object[]
 					{
 						ex2.Message,
 						httpsClientResponse.ContentString
@@ -273,14 +271,13 @@ namespace pelvaVia
 				string text = "";
 				if (!string.IsNullOrEmpty(httpsClientResponse.ContentString))
 				{
-					string contentString2 = httpsClientResponse.ContentString;
-					JsonSerializerSettings obj2 = new JsonSerializerSettings();
-					obj2.MissingMemberHandling = MissingMemberHandling.Ignore;
-					obj2.NullValueHandling = NullValueHandling.Ignore;
-					ApiResponse<R> apiResponse2 = JsonConvert.DeserializeObject<ApiResponse<R>>(contentString2, obj2);
-					text = apiResponse2.Errors[0].Description;
+					JsonSerializerSettings settings = new JsonSerializerSettings();
+					settings.MissingMemberHandling = MissingMemberHandling.Ignore;
+					settings.NullValueHandling = NullValueHandling.Ignore;
+					ApiResponse<R> errorResponse = JsonConvert.DeserializeObject<ApiResponse<R>>(httpsClientResponse.ContentString, settings);
+					text = errorResponse.Errors[0].Description;
 				}
-				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Response code: {0} Content string: {1}", new object[]
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", method, "Response code: {0} Content string: {1}", new object[]
 				{
 					httpsClientResponse.Code,
 					text
@@ -296,8 +293,8 @@ namespace pelvaVia
 
 		private bool ProcessPutRequest(HttpsClientRequest request)
 		{
-			string title = "ProcessPutRequest";
-			DiagnosticLog.Debug(this.Options.debugEnabled, "PhilipsHue/HueHttpsClient", title, "Sending to {0} with {1}", new object[]
+			string method = "ProcessPutRequest";
+			DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/HueHttpsClient", method, "Sending to {0} with {1}", new object[]
 			{
 				request.Url,
 				request.ContentString
@@ -312,14 +309,13 @@ namespace pelvaVia
 				string text = "";
 				if (!string.IsNullOrEmpty(httpsClientResponse.ContentString))
 				{
-					string contentString = httpsClientResponse.ContentString;
 					JsonSerializerSettings settings = new JsonSerializerSettings();
 					settings.MissingMemberHandling = MissingMemberHandling.Ignore;
 					settings.NullValueHandling = NullValueHandling.Ignore;
-					ApiResponse<JToken> apiResponse = JsonConvert.DeserializeObject<ApiResponse<JToken>>(contentString, settings);
+					ApiResponse<JToken> apiResponse = JsonConvert.DeserializeObject<ApiResponse<JToken>>(httpsClientResponse.ContentString, settings);
 					text = apiResponse.Errors[0].Description;
 				}
-				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Response code: {0} Content string: {1}", new object[]
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", method, "Response code: {0} Content string: {1}", new object[]
 				{
 					httpsClientResponse.Code,
 					text
@@ -327,7 +323,7 @@ namespace pelvaVia
 			}
 			catch (Exception ex)
 			{
-				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Failure: {0}", new object[]
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", method, "Failure: {0}", new object[]
 				{
 					ex.Message
 				});
@@ -337,13 +333,13 @@ namespace pelvaVia
 
 		public bool CreateUser(out string username, out int code)
 		{
-			string title = "CreateUser";
+			string method = "CreateUser";
 			HttpsClientRequest request = new HttpsClientRequest();
 			request.Url = new Crestron.SimplSharp.Net.Http.UrlParser(this.BuildUrl(null));
 			request.RequestType = RequestType.Post;
 			request.ContentString = "{\"devicetype\": \"ZenvatixHue#Processor\", \"generateclientkey\":true}";
 			HttpsClientResponse httpsClientResponse = this.client.Dispatch(request);
-			DiagnosticLog.Debug(this.Options.debugEnabled, "PhilipsHue/HueHttpsClient", "CreateUser", "Sending... {0}", new object[]
+			DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/HueHttpsClient", "CreateUser", "Sending... {0}", new object[]
 			{
 				request.Url
 			});
@@ -355,7 +351,7 @@ namespace pelvaVia
 				{
 					text = httpsClientResponse.ContentString;
 				}
-				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Creating user response code: {0} Content string: {1}", new object[]
+				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", method, "Creating user response code: {0} Content string: {1}", new object[]
 				{
 					httpsClientResponse.Code,
 					text
@@ -364,27 +360,26 @@ namespace pelvaVia
 			else
 			{
 				string description;
-				int num;
-				if (!ParseResponseError(httpsClientResponse.ContentString, out description, out num))
+				int errorCode;
+				if (!ParseResponseError(httpsClientResponse.ContentString, out description, out errorCode))
 				{
-					string contentString = httpsClientResponse.ContentString;
-					JsonSerializerSettings obj = new JsonSerializerSettings();
-					obj.MissingMemberHandling = MissingMemberHandling.Ignore;
-					obj.NullValueHandling = NullValueHandling.Ignore;
-					CreateUserResponse[] array = JsonConvert.DeserializeObject<CreateUserResponse[]>(contentString, obj);
-					if (array != null && array.Length > 0 && array[0].Success != null && array[0].Success.Count > 0)
+					JsonSerializerSettings settings = new JsonSerializerSettings();
+					settings.MissingMemberHandling = MissingMemberHandling.Ignore;
+					settings.NullValueHandling = NullValueHandling.Ignore;
+					CreateUserResponse[] responses = JsonConvert.DeserializeObject<CreateUserResponse[]>(httpsClientResponse.ContentString, settings);
+					if (responses != null && responses.Length > 0 && responses[0].Success != null && responses[0].Success.Count > 0)
 					{
-						username = array[0].Success["username"];
+						username = responses[0].Success["username"];
 						SetApplicationKey(username);
 						return true;
 					}
-					DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "Username could not be retrieved from API response.", new object[0]);
+					DiagnosticLog.Error("PhilipsHue/HueHttpsClient", method, "Username could not be retrieved from API response.", new object[0]);
 				}
 				else
 				{
-					DiagnosticLog.Error("PhilipsHue/HueHttpsClient", title, "CreateUser failed ({0}): {1}", new object[]
+					DiagnosticLog.Error("PhilipsHue/HueHttpsClient", method, "CreateUser failed ({0}): {1}", new object[]
 					{
-						num,
+						errorCode,
 						description
 					});
 				}
@@ -455,32 +450,28 @@ namespace pelvaVia
 			{
 				return null;
 			}
-			string rtype;
 			LightInfo result = new LightInfo();
 			result.Id = response.Id;
 			result.Name = response.Metadata.Name;
 			foreach (DeviceResponseService deviceResponseService in response.Services)
 			{
-				if ((rtype = deviceResponseService.RType) != null)
+				switch (deviceResponseService.RType)
 				{
-					switch (rtype)
-					{
-					case "motion":
-						result.MotionId = deviceResponseService.RId;
-						continue;
-					case "light_level":
-						result.LightLevelId = deviceResponseService.RId;
-						continue;
-					case "temperature":
-						result.TemperatureId = deviceResponseService.RId;
-						continue;
-					case "device_power":
-						result.DevicePowerId = deviceResponseService.RId;
-						continue;
-					case "contact":
-						result.ContactId = deviceResponseService.RId;
-						continue;
-					}
+				case "motion":
+					result.MotionId = deviceResponseService.RId;
+					continue;
+				case "light_level":
+					result.LightLevelId = deviceResponseService.RId;
+					continue;
+				case "temperature":
+					result.TemperatureId = deviceResponseService.RId;
+					continue;
+				case "device_power":
+					result.DevicePowerId = deviceResponseService.RId;
+					continue;
+				case "contact":
+					result.ContactId = deviceResponseService.RId;
+					continue;
 				}
 			}
 			return result;
@@ -665,18 +656,18 @@ namespace pelvaVia
 
 		private StateEventArgs ProduceContactItem(ContactResponse response)
 		{
-			StateEventArgs g2 = new StateEventArgs();
+			StateEventArgs state = new StateEventArgs();
 			if (response != null && (response.ContactReport != null && !string.IsNullOrEmpty(response.ContactReport.State)))
 			{
-				g2.Id = response.Id;
-				g2.HasContact = response.ContactReport.State == "contact";
+				state.Id = response.Id;
+				state.HasContact = response.ContactReport.State == "contact";
 			}
-			return g2;
+			return state;
 		}
 
 		internal StateEventArgs GetSensorState(string motionId, string motionLightLevelId, string motionTemperatureId, string contactId)
 		{
-			StateEventArgs g2 = new StateEventArgs();
+			StateEventArgs state = new StateEventArgs();
 			if (!string.IsNullOrEmpty(motionId))
 			{
 				List<StateEventArgs> list = ProcessGetRequest<StateEventArgs, MotionResponse>(ProduceRequest(RequestType.Get, "motion/" + motionId, null), ProduceMotionItem);
@@ -684,28 +675,28 @@ namespace pelvaVia
 				{
 					return null;
 				}
-				g2 = list[0];
+				state = list[0];
 			}
 			if (!string.IsNullOrEmpty(motionLightLevelId))
 			{
-				List<int> list2 = ProcessGetRequest<int, LightLevelResponse>(ProduceRequest(RequestType.Get, "light_level/" + motionLightLevelId, null), ProduceMotionLightLevelItem);
-				g2.LightLevel = ((list2 == null || list2.Count == 0) ? 0 : list2[0]);
+				List<int> lightLevels = ProcessGetRequest<int, LightLevelResponse>(ProduceRequest(RequestType.Get, "light_level/" + motionLightLevelId, null), ProduceMotionLightLevelItem);
+				state.LightLevel = ((lightLevels == null || lightLevels.Count == 0) ? 0 : lightLevels[0]);
 			}
 			if (!string.IsNullOrEmpty(motionTemperatureId))
 			{
-				List<double> list3 = ProcessGetRequest<double, TemperatureResponse>(ProduceRequest(RequestType.Get, "temperature/" + motionTemperatureId, null), ProduceMotionTemperatureItem);
-				g2.Temperature = ((list3 == null || list3.Count == 0) ? 0.0 : list3[0]);
+				List<double> temperatures = ProcessGetRequest<double, TemperatureResponse>(ProduceRequest(RequestType.Get, "temperature/" + motionTemperatureId, null), ProduceMotionTemperatureItem);
+				state.Temperature = ((temperatures == null || temperatures.Count == 0) ? 0.0 : temperatures[0]);
 			}
 			if (!string.IsNullOrEmpty(contactId))
 			{
-				List<StateEventArgs> list4 = ProcessGetRequest<StateEventArgs, ContactResponse>(ProduceRequest(RequestType.Get, "contact/" + contactId, null), ProduceContactItem);
-				if (list4 != null && list4.Count > 0)
+				List<StateEventArgs> contacts = ProcessGetRequest<StateEventArgs, ContactResponse>(ProduceRequest(RequestType.Get, "contact/" + contactId, null), ProduceContactItem);
+				if (contacts != null && contacts.Count > 0)
 				{
-					g2.HasContact = list4[0].HasContact;
-					g2.Id = list4[0].Id;
+					state.HasContact = contacts[0].HasContact;
+					state.Id = contacts[0].Id;
 				}
 			}
-			return g2;
+			return state;
 		}
 
 		private ReadingEventArgs ProduceGroupedLightItem(GroupResponse response)
@@ -814,7 +805,7 @@ namespace pelvaVia
 
 		private bool SetResourceBrightness(string resourceId, int brightness, int duration)
 		{
-			double num = Math.Min(Math.Max((double)brightness, 0.0), 65535.0) / 65535.0 * 100.0;
+			double percent = Math.Min(Math.Max(brightness, 0.0), 65535.0) / 65535.0 * 100.0;
 			LightRequest lightRequest = new LightRequest
 			{
 				On = new RequestOn
@@ -823,7 +814,7 @@ namespace pelvaVia
 				},
 				Dimming = new RequestDimming
 				{
-					Brightness = num
+					Brightness = percent
 				}
 			};
 			if (duration > 0)
@@ -849,8 +840,8 @@ namespace pelvaVia
 
 		private bool SetResourceColour(string resourceId, int brightness, int hue, int saturation, int duration)
 		{
-			double num = Math.Min(Math.Max((double)brightness, 0.0), 65535.0) / 65535.0;
-			double[] array = ColourConverter.HsvToXy(Math.Min(Math.Max((double)hue, 0.0), 65535.0) / 65535.0 * 360.0, Math.Min(Math.Max((double)saturation, 0.0), 65535.0) / 65535.0, num);
+			double level = Math.Min(Math.Max(brightness, 0.0), 65535.0) / 65535.0;
+			double[] xy = ColourConverter.HsvToXy(Math.Min(Math.Max(hue, 0.0), 65535.0) / 65535.0 * 360.0, Math.Min(Math.Max(saturation, 0.0), 65535.0) / 65535.0, level);
 			LightRequest lightRequest = new LightRequest
 			{
 				On = new RequestOn
@@ -861,13 +852,13 @@ namespace pelvaVia
 				{
 					XY = new RequestXY
 					{
-						X = array[0],
-						Y = array[1]
+						X = xy[0],
+						Y = xy[1]
 					}
 				},
 				Dimming = new RequestDimming
 				{
-					Brightness = num * 100.0
+					Brightness = level * 100.0
 				}
 			};
 			if (duration > 0)
@@ -893,8 +884,8 @@ namespace pelvaVia
 
 		private bool SetResourceColourTemperature(string resourceId, int brightness, int colourTemperature, int duration)
 		{
-			int mirek = (int)(1000000.0 / Math.Min(6500.0, Math.Max(2000.0, (double)colourTemperature)));
-			double brightness2 = Math.Min(Math.Max((double)brightness, 0.0), 65535.0) / 65535.0 * 100.0;
+			int mirek = (int)(1000000.0 / Math.Min(6500.0, Math.Max(2000.0, colourTemperature)));
+			double percent = Math.Min(Math.Max(brightness, 0.0), 65535.0) / 65535.0 * 100.0;
 			LightRequest lightRequest = new LightRequest
 			{
 				On = new RequestOn
@@ -907,7 +898,7 @@ namespace pelvaVia
 				},
 				Dimming = new RequestDimming
 				{
-					Brightness = brightness2
+					Brightness = percent
 				}
 			};
 			if (duration > 0)
@@ -965,7 +956,7 @@ namespace pelvaVia
 
 		private bool SetResourceOn(string resourceId, bool state, int duration)
 		{
-			LightRequest litghtRequest = new LightRequest
+			LightRequest lightRequest = new LightRequest
 			{
 				On = new RequestOn
 				{
@@ -974,12 +965,12 @@ namespace pelvaVia
 			};
 			if (duration > 0)
 			{
-				litghtRequest.Dynamics = new RequestDynamics
+				lightRequest.Dynamics = new RequestDynamics
 				{
 					Duration = duration
 				};
 			}
-			string text = ConvertToString(litghtRequest);
+			string text = ConvertToString(lightRequest);
 			return !string.IsNullOrEmpty(text) && ProcessPutRequest(ProduceRequest(RequestType.Put, resourceId, text));
 		}
 
