@@ -24,7 +24,7 @@ namespace pelvaVia
         {
             if (deviceId != null)
             {
-                GetBridge().SetBatteryState(deviceId, new CodeEventHandler(ApplyBatteryState));
+                GetBridge().RequestBatteryState(deviceId, new CodeEventHandler(ApplyBatteryState));
                 return;
             }
             DiagnosticLog.Error(GetLogSource(), "GetState", "This device has no ID yet - Check the bridge has been initialised");

@@ -199,7 +199,7 @@ namespace pelvaVia
 		{
 			if (this.groupId != null)
 			{
-				this.bridge.SetGroupState(this.groupId, new ReadingEventHandler(this.OnGroupState));
+				this.bridge.RequestGroupState(this.groupId, new ReadingEventHandler(this.OnGroupState));
 				return;
 			}
 			DiagnosticLog.Error(logSource, "GetState", "This device has no ID yet - Check the bridge has been initialised", new object[0]);

@@ -133,7 +133,7 @@ namespace pelvaVia
 		/// <summary>
 		/// Forgets the cached app key and connects again, once Connect has run.
 		/// </summary>
-		public void RestartIfReady()
+		public void RePair()
 		{
 			if (this.address == null)
 			{
@@ -321,7 +321,7 @@ namespace pelvaVia
 		#endregion
 
 		#region STATE REQUESTS
-		public void SetLightState(string id, SceneEventHandler callback)
+		public void RequestLightState(string id, SceneEventHandler callback)
 		{
 			if (this.IsGroupedLight(id))
 			{
@@ -339,7 +339,7 @@ namespace pelvaVia
 			}
 		}
 
-		public void SetGroupState(string id, ReadingEventHandler callback)
+		public void RequestGroupState(string id, ReadingEventHandler callback)
 		{
 			ReadingEventArgs state = this.http.GetGroupedLightState(id);
 			if (state != null)
@@ -348,7 +348,7 @@ namespace pelvaVia
 			}
 		}
 
-		public void SetBatteryState(string id, CodeEventHandler callback)
+		public void RequestBatteryState(string id, CodeEventHandler callback)
 		{
 			CodeEventArgs state = this.http.GetDevicePower(id);
 			if (state != null)
@@ -360,7 +360,7 @@ namespace pelvaVia
 		/// <summary>
 		/// Hands the sensor's state to the callback once for each of its ids, named by that id.
 		/// </summary>
-		public void SetSensorState(string motionId, string lightLevelId, string temperatureId, string contactId, StateEventHandler callback)
+		public void RequestSensorState(string motionId, string lightLevelId, string temperatureId, string contactId, StateEventHandler callback)
 		{
 			StateEventArgs state = this.http.GetSensorState(motionId, lightLevelId, temperatureId, contactId);
 			if (state == null)

@@ -47,7 +47,7 @@ namespace pelvaVia
 		{
 			if (this.lightId != null)
 			{
-				this.GetBridge().SetLightState(this.lightId, new SceneEventHandler(this.OnLightState));
+				this.GetBridge().RequestLightState(this.lightId, new SceneEventHandler(this.OnLightState));
 				return;
 			}
 			DiagnosticLog.Error(this.GetLogSource(), "GetState", "This device has no ID yet - Check the bridge has been initialised", new object[0]);

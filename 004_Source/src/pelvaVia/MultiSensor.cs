@@ -59,7 +59,7 @@ namespace pelvaVia
                 DiagnosticLog.Error(GetLogSource(), "GetState", "This device has no ID yet - Check the bridge has been initialised");
                 return;
             }
-            GetBridge().SetSensorState(motionId, lightLevelId, temperatureId, contactId, delegate(StateEventArgs sensorState)
+            GetBridge().RequestSensorState(motionId, lightLevelId, temperatureId, contactId, delegate(StateEventArgs sensorState)
                 {
                     //Update the state of all 4
                     ApplyState(sensorState);

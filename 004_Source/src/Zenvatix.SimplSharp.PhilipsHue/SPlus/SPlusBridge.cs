@@ -23,7 +23,7 @@ namespace Zenvatix.SimplSharp.PhilipsHue.SPlus
 
         public void RePair()
         {
-            bridge.RestartIfReady();
+            bridge.RePair();
         }
 
         public ushort IsRegistered()
