@@ -28,12 +28,7 @@ namespace pelvaVia
             SetBridge(BridgeRegistry.GetBridge(GetBridgeId()));
             if (GetBridge() == null)
             {
-                string source = GetLogSource();
-                
-                string method = "Refresh";
-                string message = "Failure to find bridge id [{0}] for [{1}]. Cannot continue";
-                object[] args = new object[]{id, GetDeviceName()};
-                DiagnosticLog.Error(source, method, message, args);
+                DiagnosticLog.Error(GetLogSource(), "Refresh", "Failure to find bridge id [{0}] for [{1}]. Cannot continue", id, GetDeviceName());
                 return false;            }
             return true;        }
         private bool initialised;
