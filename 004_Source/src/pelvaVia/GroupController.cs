@@ -328,7 +328,7 @@ namespace pelvaVia
 			{
 				DiagnosticLog.Debug(this.bridge.debugEnabled, GroupController.logSource, "OnGroupBrightnessChanged", "Group Brightness Changed event raised for group [{0}] with value {1}", new object[] { this.groupName, e.Brightness });
 				this.brightness = e.Brightness;
-				this.splusGroup.GroupBrightnessChanged((ushort)((e.Brightness / 100) * 65535));
+				this.splusGroup.GroupBrightnessChanged((ushort)((e.Brightness / 100) * ushort.MaxValue));
 			}
 		}
 

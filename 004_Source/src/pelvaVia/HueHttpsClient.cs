@@ -805,7 +805,7 @@ namespace pelvaVia
 
 		private bool SetResourceBrightness(string resourceId, int brightness, int duration)
 		{
-			double percent = Math.Min(Math.Max(brightness, 0.0), 65535.0) / 65535.0 * 100.0;
+			double percent = Math.Min(Math.Max(brightness, 0.0), ushort.MaxValue) / ushort.MaxValue * 100.0;
 			LightRequest lightRequest = new LightRequest
 			{
 				On = new RequestOn
@@ -840,8 +840,8 @@ namespace pelvaVia
 
 		private bool SetResourceColour(string resourceId, int brightness, int hue, int saturation, int duration)
 		{
-			double level = Math.Min(Math.Max(brightness, 0.0), 65535.0) / 65535.0;
-			double[] xy = ColourConverter.HsvToXy(Math.Min(Math.Max(hue, 0.0), 65535.0) / 65535.0 * 360.0, Math.Min(Math.Max(saturation, 0.0), 65535.0) / 65535.0, level);
+			double level = Math.Min(Math.Max(brightness, 0.0), ushort.MaxValue) / ushort.MaxValue;
+			double[] xy = ColourConverter.HsvToXy(Math.Min(Math.Max(hue, 0.0), ushort.MaxValue) / ushort.MaxValue * 360.0, Math.Min(Math.Max(saturation, 0.0), ushort.MaxValue) / ushort.MaxValue, level);
 			LightRequest lightRequest = new LightRequest
 			{
 				On = new RequestOn
@@ -885,7 +885,7 @@ namespace pelvaVia
 		private bool SetResourceColourTemperature(string resourceId, int brightness, int colourTemperature, int duration)
 		{
 			int mirek = (int)(1000000.0 / Math.Min(6500.0, Math.Max(2000.0, colourTemperature)));
-			double percent = Math.Min(Math.Max(brightness, 0.0), 65535.0) / 65535.0 * 100.0;
+			double percent = Math.Min(Math.Max(brightness, 0.0), ushort.MaxValue) / ushort.MaxValue * 100.0;
 			LightRequest lightRequest = new LightRequest
 			{
 				On = new RequestOn

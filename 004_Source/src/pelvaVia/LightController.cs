@@ -129,7 +129,7 @@ namespace pelvaVia
 			{
 				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightBrightnessChanged", "Light Brightness Changed event raised for light [{0}] with value {1}", new object[] { this.GetDeviceName(), e.Brightness });
 				this.brightness = e.Brightness / 100;
-				this.GetSplusDevice().LightBrightnessChanged((ushort)(this.brightness * 65535));
+				this.GetSplusDevice().LightBrightnessChanged((ushort)(this.brightness * ushort.MaxValue));
 			}
 		}
 
@@ -140,8 +140,8 @@ namespace pelvaVia
 				DiagnosticLog.Debug(this.GetBridge().debugEnabled, this.GetLogSource(), "OnLightColourChanged", "Light Colour Changed event raised for light [{0}] with values X={1}, Y={2}", new object[] { this.GetDeviceName(), e.ColourX, e.ColourY });
 				double[] hsv = ColourConverter.XyToHsv(e.ColourX, e.ColourY, this.brightness);
 				ushort tempK = (ushort)Math.Max(2000, Math.Min(1000000 / e.Mirek, 6500));
-				ushort hue = (ushort)((hsv[0] / 360) * 65535);
-				ushort saturation = (ushort)(hsv[1] * 65535);
+				ushort hue = (ushort)((hsv[0] / 360) * ushort.MaxValue);
+				ushort saturation = (ushort)(hsv[1] * ushort.MaxValue);
 				this.GetSplusDevice().LightColourChanged(tempK, hue, saturation);
 			}
 		}
