@@ -115,6 +115,13 @@ namespace PhilipsHue.Tests
 		[Fact]
 		public void D7_Sensor_is_enabled_and_disabled()
 		{
+			// Before the bridge is initialised the sensor has no id, and nothing is sent.
+			Rig idle = Rig.Start(null, true, false, "hall=sensor:Hall sensor");
+			int mark = Rig.Log.Mark;
+			idle.Set("hall", "SETENABLED", "1");
+			Assert.DoesNotContain("Exception", Rig.Log.Since(mark));
+			Assert.Empty(idle.Requests);
+
 			Rig rig = Rig.Start("hall=sensor:Hall sensor");
 			Assert.Equal("1", rig.Get("hall", "ISENABLED"));
 			rig.Set("hall", "ENABLEDDISABLED", "1");

@@ -27,6 +27,7 @@ namespace PhilipsHue.Tests
 		{
 			InitialParametersClass.ProgramDirectory = Directory.CreateTempSubdirectory("hue-tests").FullName;
 			Console.SetOut(Log);
+			Console.SetError(Log);
 		}
 
 		/// <summary>Places the modules and, with a key, pushes INITIALISE.</summary>
@@ -85,7 +86,7 @@ namespace PhilipsHue.Tests
 			Assert.True(condition(), what);
 		}
 
-		/// <summary>Standard output (the processor's console, where DiagnosticLog writes), kept for the tests to read.</summary>
+		/// <summary>Standard output and error (the processor's console and error log, where DiagnosticLog writes), kept for the tests to read.</summary>
 		internal sealed class Capture : TextWriter
 		{
 			private readonly StringBuilder text = new StringBuilder();

@@ -76,7 +76,7 @@ namespace pelvaVia
         //Switches the sensor on
         public void SwitchOn()
         {
-            if (motionId != null)
+            if (!String.IsNullOrEmpty(motionId))
             {
                 GetBridge().SwitchSensorOn(motionId);
             }
@@ -84,7 +84,7 @@ namespace pelvaVia
         //Switches the sensor off
         public void SwitchOff()
         {
-            if (motionId != null)
+            if (!String.IsNullOrEmpty(motionId))
             {
                 GetBridge().SwitchSensorOff(motionId);
             }
