@@ -126,10 +126,10 @@ namespace pelvaVia
     private void ProcessEvents(IList<BridgeDeviceInfo> events)
     {
       string method = "ProcessEvents";
-      try
+      DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Process Events - {0} events", events.Count);
+      foreach (BridgeDeviceInfo e in events)
       {
-        DiagnosticLog.Debug(this.Controller.debugEnabled, "PhilipsHue/EventstreamListener", method, "Process Events - {0} events", events.Count);
-        foreach (BridgeDeviceInfo e in events)
+        try
         {
           if (e == null)
           {
@@ -230,10 +230,10 @@ namespace pelvaVia
               break;
           }
         }
-      }
-      catch (Exception ex)
-      {
-        DiagnosticLog.Error("PhilipsHue/EventstreamListener", method, "Process Events failed - {0}", ex.Message);
+        catch (Exception ex)
+        {
+          DiagnosticLog.Error("PhilipsHue/EventstreamListener", method, "Process Events failed - {0}", ex.Message);
+        }
       }
     }
 
