@@ -28,7 +28,7 @@ namespace pelvaVia
     /// <returns>bool: if not ignored and Identifier and Type match then return true, false otherwise</returns>
     public bool IsSameAs(ResourceKey obj)
     {
-      if (this.IsIgnored)
+      if (this.IsIgnored || obj.IsIgnored)
       {
         return false;
       }
