@@ -1,6 +1,16 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading.Tasks;
 using Crestron.SimplSharp;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
 using pelvaVia;
 using Xunit;
 
@@ -65,7 +75,7 @@ namespace PhilipsHue.Tests
 		}
 
 		[Fact]
-		public void Bridge_answers_403_and_404_are_logged_and_give_nothing()
+		public void Bridge_answers_403_404_and_503_are_logged_and_give_nothing()
 		{
 			Rig rig = Rig.Start("WRONG-KEY", true, false);
 			HueHttpsClient client = Client(rig);
@@ -80,6 +90,40 @@ namespace PhilipsHue.Tests
 			Assert.Null(client.GetLightState("no-such-light"));
 			Assert.Contains("Response code: 404 Content string: resource not found", Rig.Log.Since(mark));
 			Assert.False(client.SetLightOn("no-such-light", true, 0));
+
+			// A busy bridge's web server answers 503 in plain text.
+			client.BridgeAddress = BusyServer();
+			Assert.Empty(client.GetLights());
+			Assert.Contains("Response code: 503 Content string: Service Unavailable", Rig.Log.Since(mark));
+		}
+
+		/// <summary>An HTTPS server on 127.0.0.1 that answers every request with 503 and plain text; its address.</summary>
+		private static string BusyServer()
+		{
+			using (ECDsa key = ECDsa.Create())
+			{
+				X509Certificate2 made = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+				X509Certificate2 certificate = X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pfx), null);
+				WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
+				builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, 0, listen => listen.UseHttps(certificate)));
+				WebApplication app = builder.Build();
+				app.Run(context => { context.Response.StatusCode = 503; return context.Response.WriteAsync("Service Unavailable"); });
+				app.StartAsync().Wait();
+				return "127.0.0.1:" + new Uri(app.Urls.First()).Port;
+			}
+		}
+
+		[Fact]
+		public async Task Bridge_that_does_not_answer_gives_nothing_at_the_timeout()
+		{
+			TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			HueHttpsClient client = new HueHttpsClient { BridgeAddress = "127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port, Controller = new HueBridgeClient() };
+			client.SetApplicationKey("any-key");
+			Task<List<pelvaVia.Record>> lights = Task.Run(() => client.GetLights());
+			Assert.Same(lights, await Task.WhenAny(lights, Task.Delay(TimeSpan.FromSeconds(45))));
+			Assert.Empty(await lights);
+			silent.Stop();
 		}
 
 		[Fact]

@@ -32,7 +32,7 @@ namespace pelvaVia
 			this.client = new HttpsClient();
 			this.client.HostVerification = false;
 			this.client.PeerVerification = false;
-			this.client.TimeoutEnabled = false;
+			this.client.TimeoutEnabled = true;
 			this.client.Timeout = 30;
 			this.client.UserAgent = "ZenvatixMSM/1.0";
 			this.serializerSettings = new JsonSerializerSettings();
@@ -274,8 +274,15 @@ namespace pelvaVia
 					JsonSerializerSettings settings = new JsonSerializerSettings();
 					settings.MissingMemberHandling = MissingMemberHandling.Ignore;
 					settings.NullValueHandling = NullValueHandling.Ignore;
-					ApiResponse<R> errorResponse = JsonConvert.DeserializeObject<ApiResponse<R>>(httpsClientResponse.ContentString, settings);
-					text = errorResponse.Errors[0].Description;
+					try
+					{
+						ApiResponse<R> errorResponse = JsonConvert.DeserializeObject<ApiResponse<R>>(httpsClientResponse.ContentString, settings);
+						text = errorResponse.Errors[0].Description;
+					}
+					catch (Exception)
+					{
+						text = httpsClientResponse.ContentString;
+					}
 				}
 				DiagnosticLog.Error("PhilipsHue/HueHttpsClient", method, "Response code: {0} Content string: {1}", new object[]
 				{
