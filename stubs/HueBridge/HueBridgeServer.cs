@@ -54,6 +54,16 @@ namespace HueBridge
 			{
 				bridge.keys.UnionWith(File.ReadAllLines(KeysFile));
 			}
+			bridge.app = await ServeAsync(port, bridge.Answer);
+			string address = bridge.app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+			bridge.Port = new Uri(address).Port;
+			return bridge;
+		}
+
+		/// <summary>An HTTPS server on 127.0.0.1 with a self-signed certificate that gives each request to answer, started.</summary>
+		public static async Task<WebApplication> ServeAsync(int port, RequestDelegate answer)
+		{
+			WebApplication app;
 			using (ECDsa key = ECDsa.Create())
 			{
 				CertificateRequest request = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256);
@@ -62,13 +72,11 @@ namespace HueBridge
 				WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
 				builder.Logging.ClearProviders();
 				builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, port, listen => listen.UseHttps(certificate)));
-				bridge.app = builder.Build();
+				app = builder.Build();
 			}
-			bridge.app.Run(bridge.Answer);
-			await bridge.app.StartAsync();
-			string address = bridge.app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
-			bridge.Port = new Uri(address).Port;
-			return bridge;
+			app.Run(answer);
+			await app.StartAsync();
+			return app;
 		}
 
 		/// <summary>Runs until the process is told to stop (Ctrl+C, SIGTERM).</summary>

@@ -4,12 +4,10 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using Crestron.SimplSharp;
+using HueBridge;
 using Microsoft.AspNetCore.Builder;
-using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using pelvaVia;
 using Xunit;
@@ -100,17 +98,8 @@ namespace PhilipsHue.Tests
 		/// <summary>An HTTPS server on 127.0.0.1 that answers every request with 503 and plain text; its address.</summary>
 		private static string BusyServer()
 		{
-			using (ECDsa key = ECDsa.Create())
-			{
-				X509Certificate2 made = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
-				X509Certificate2 certificate = X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pfx), null);
-				WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
-				builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, 0, listen => listen.UseHttps(certificate)));
-				WebApplication app = builder.Build();
-				app.Run(context => { context.Response.StatusCode = 503; return context.Response.WriteAsync("Service Unavailable"); });
-				app.StartAsync().Wait();
-				return "127.0.0.1:" + new Uri(app.Urls.First()).Port;
-			}
+			WebApplication app = HueBridgeServer.ServeAsync(0, context => { context.Response.StatusCode = 503; return context.Response.WriteAsync("Service Unavailable"); }).Result;
+			return "127.0.0.1:" + new Uri(app.Urls.First()).Port;
 		}
 
 		[Fact]
